@@ -81,6 +81,10 @@ public class GooseContainer : MonoBehaviour, IBirdContainer, IAnimalContainer
         set { flyingScript = value; }
     }
 
+    public GooseContainer() : this(true, null)
+    {
+    }
+
     public GooseContainer(bool isAlive, GameObject prefab)
     {
         this.isAlive = isAlive;

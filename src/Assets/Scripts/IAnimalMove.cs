@@ -1,0 +1,6 @@
+public interface IAnimalMove
+{
+    bool isDead();
+    string getName();
+    int getEnergy();
+}

@@ -1,0 +1,4 @@
+public interface IBeastContainer
+{
+    void MovingFinish(long time);
+}

@@ -1,0 +1,5 @@
+public interface ISpawnScript
+{
+    void Death();
+    void Death(int tag);
+}

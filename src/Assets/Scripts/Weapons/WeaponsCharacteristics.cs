@@ -1,0 +1,8 @@
+public interface WeaponsCharacteristics
+{
+    string GetName();
+    int GetCountBullet();
+    float GetTimeReload();
+    bool isEquip();
+    string GetEquipedBullet();
+}
