@@ -30,6 +30,7 @@ public class MainScript : MonoBehaviour
     public Sprite buttonShotWhite;
     public Sprite buttonShootGray;
     public MoveScript moveControl;
+    public Text textResult;
     private Button start;
     private Button buttonStand;
     private Button buttonShoot;
@@ -155,6 +156,12 @@ public class MainScript : MonoBehaviour
 
         joystick.SetActive(true);
         interfaceGame.SetActive(true);
+    }
+
+    private void ShowResult(int countKill)
+    {
+        textResult.text = countKill.ToString();
+        textResult.gameObject.SetActive(true);
     }
 
     public void Exit()

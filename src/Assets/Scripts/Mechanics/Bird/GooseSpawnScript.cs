@@ -94,7 +94,7 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
 	}
 
 
-	private void AddBird()
+	public void AddBird()
 	{
         decoyButton.image.sprite = decoyGray;
 

@@ -35,7 +35,7 @@ public class SpawnScript : MonoBehaviour
 		flagStart = false;
     }
 
-	void StartGame()
+	public void StartGame()
 	{
 		timer = 180;
 		timerSpawn = 0;
