@@ -9,7 +9,8 @@
 //   calves     behind, bearing 150..210, 40..120 m
 //   ducks      ten pools on a lake ahead, 56..78 m (beyond their 50 m fear distance); each swims ~6 m
 //   geese      the decoy ahead-left, 38 m; flocks come from 150 m beyond it
-//   woodcocks  land within 20 m of a point behind-right, 43 m away
+//   woodcocks  land within 20 m of a point behind-right, 43 m away, 2 m up (on bushes: the stand-in's bodies
+//              do not stop at the ground, and a woodcock circling its landing spot dips up to ~1.7 m below it)
 //   range      standing targets ahead-right at 25..30 m and 45..52 m; running boar targets in four lanes
 //              x = 20..38 running from z = 60 to z = 25; plate throwers 20..27 m ahead-right
 using System.Collections.Generic;
@@ -121,7 +122,7 @@ public static partial class Scenes
 
     static GameObject BuildWoodcocks(Hunter h, int slot)
     {
-        var s = Spawner<WoodcockSpawnScript>("SpawnWoodcock", P(125, 43), 0);
+        var s = Spawner<WoodcockSpawnScript>("SpawnWoodcock", P(125, 43) + new Vector3(0, 2, 0), 0);   // landing spots 2 m up
         Set(s, "birdPrefab", Body<BirdFlyingScript>("woodcock 1", new Vector3(0, 0.2f, 0), new Vector3(0.25f, 0.2f, 0.4f), 1f, false));
         Set(s, "player", h.capsule);
         s.weaponController = h.weaponController;

@@ -33,6 +33,10 @@ public class MoveScript : MonoBehaviour
         {
             Restore();
         }
+        else if (!isDead && moveController.IsDead)
+        {
+            Fade();
+        }
         if (isDead || moveController.IsDead)
         {
             return;
