@@ -13,8 +13,9 @@ public abstract class HunterTest : GameTest
     protected static string Shown(string name) => Find<Text>(name).text;
     protected static int Sent(string name) => Events.Count(e => e == name);
     protected static bool Scoped => Find<WeaponScopedController>("Weapon").isScoped;
-    // The ones digit a counter in the hunter's view shows.
-    protected static string Ones(string counter) => GameObject.Find(counter + "Ones").GetComponent<Renderer>().material.name;
+    // The number a counter in the hunter's view shows (its tens digit is hidden under ten).
+    protected static string Count(string counter) => string.Concat(new[] { "Tens", "Ones" }
+        .Select(d => GameObject.Find(counter + d)).Where(d => d != null).Select(d => d.GetComponent<Renderer>().material.name));
 
     // A range target set up straight ahead of the hunter, centred at eye height, `distance` m away
     // (after the first tick has stood it up at its place); the hunter looks straight ahead.
@@ -45,14 +46,13 @@ public class HunterHuntTests : HunterTest
     {
         Load(Scenes.Hunt);
         Assert.True(GameObject.Find("Interface").activeInHierarchy && GameObject.Find("MoveJoystick").activeInHierarchy);
-        Assert.Equal("0", Ones("Hares"));
+        Assert.NotEqual("9", Count("Hares"));
         BeastMoveScript hare = All<BeastMoveScript>()[0];
         Vector3 hareAt = hare.transform.position;
 
         Seconds(1.1f);
 
-        Assert.Equal(new[] { "9", "5", "5", "5" }, new[] { Ones("Hares"), Ones("Boars"), Ones("Foxes"), Ones("Calves") });
-        Assert.NotEqual("0", Ones("Ducks"));
+        Assert.Equal(new[] { "9", "5", "5", "5", "23" }, new[] { "Hares", "Boars", "Foxes", "Calves", "Ducks" }.Select(Count));
         Assert.NotEqual(hareAt, hare.transform.position);
         Assert.Empty(Errors);
     }
@@ -83,7 +83,7 @@ public class HunterHuntTests : HunterTest
     {
         Load(Scenes.Hunt);
         Seconds(1);
-        MoveTargetScript target = TargetAhead(30);
+        MoveTargetScript target = TargetAhead(110);   // farther than 50 m from every hare
 
         StandAndFire();
 
@@ -97,7 +97,7 @@ public class HunterHuntTests : HunterTest
         Assert.Equal(5, Find<Slider>("Level").value);
         Assert.Equal(1, Sent("used_shoot_m"));
         Assert.Equal(1, Sent("target_1"));
-        Seconds(1);   // the shot frightened every hare on the map
+        Seconds(1);   // the shot frightened every hare on the map, though it fell far from them
         Assert.All(All<BeastMoveScript>(), hare => Assert.True(hare.GetComponent<Animator>().GetBool("run")));
     }
 
