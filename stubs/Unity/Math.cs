@@ -225,11 +225,6 @@ namespace UnityEngine
             float d = Math.Min(Math.Abs(Dot(a.Safe(), b.Safe())), 1f);
             return d > 0.999999f ? 0f : (float)(Math.Acos(d) * 2 * 57.29578);
         }
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegrees)
-        {
-            float a = Angle(from, to);
-            return a == 0f ? to : Slerp(from, to, Math.Min(1f, maxDegrees / a));
-        }
     }
 
     public static class Mathf

@@ -206,23 +206,11 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2f;
-        public int direction = 1;
-        internal override void Round(out Vector3 a, out Vector3 b, out float r) =>
-            Physics.Capsule(transform, center, radius, height, direction, out a, out b, out r);
-    }
-
     public class CharacterController : Collider
     {
         public Vector3 center;
         public float radius = 0.5f;
         public float height = 2f;
-        public float slopeLimit = 45f;
-        public float stepOffset = 0.3f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
         internal override void Round(out Vector3 a, out Vector3 b, out float r) =>

@@ -62,11 +62,6 @@ namespace UnityEngine
             localPoint = new Vector2(p.x, p.y);
             return true;
         }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null)
-        {
-            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var local);
-            return rect.rect.Contains(local);
-        }
     }
 
     // A root canvas covers the screen: its rect is Screen.width x Screen.height, centred at the middle of the screen.
