@@ -79,17 +79,23 @@ public static partial class Scenes
         for (int i = 0; i < points.Count; i++) Point(group, "Point" + i, points[i]);
     }
 
-    // A counter in the hunter's view: tens and ones digits, each a Renderer showing one of h.digits.
-    static void Counter(Hunter h, string name, int slot, out GameObject tens, out GameObject ones)
+    // What the editor wires into a spawner with a counter: the hunter, his weapon, the digit materials, and
+    // the counter in the hunter's view: tens and ones digits, each a Renderer showing one of h.digits.
+    static void Wire(Hunter h, Component s, string counter, int slot)
     {
-        var group = Add<Transform>(h.counters, name);
+        Set(s, "player", h.capsule);
+        Set(s, "weaponController", h.weaponController);
+        Set(s, "mats", h.digits);
+        var group = Add<Transform>(h.counters, counter);
         group.localPosition = new Vector3(-0.9f + slot * 0.3f, 0, 0);
-        tens = Add<MeshRenderer>(group.gameObject, name + "Tens").gameObject;
-        ones = Add<MeshRenderer>(group.gameObject, name + "Ones").gameObject;
+        var tens = Add<MeshRenderer>(group.gameObject, counter + "Tens").gameObject;
+        var ones = Add<MeshRenderer>(group.gameObject, counter + "Ones").gameObject;
         tens.transform.localPosition = new Vector3(-0.05f, 0, 0);
         ones.transform.localPosition = new Vector3(0.05f, 0, 0);
         tens.GetComponent<Renderer>().material = h.digits[0];
         ones.GetComponent<Renderer>().material = h.digits[0];
+        Set(s, "numberDecimal", tens);
+        Set(s, "numberHunderet", ones);
     }
 
     // An animal or target prefab: a box collider, a body that the scripts move (no gravity unless they ask),
@@ -124,10 +130,7 @@ public static partial class Scenes
     {
         var s = Spawner<WoodcockSpawnScript>("SpawnWoodcock", P(125, 43) + new Vector3(0, 2, 0), 0);   // landing spots 2 m up
         Set(s, "birdPrefab", Body<BirdFlyingScript>("woodcock 1", new Vector3(0, 0.2f, 0), new Vector3(0.25f, 0.2f, 0.4f), 1f, false));
-        Set(s, "player", h.capsule);
-        s.weaponController = h.weaponController;
-        s.mats = h.digits;
-        Counter(h, "Woodcocks", slot, out s.numberDecimal, out s.numberHunderet);
+        Wire(h, s, "Woodcocks", slot);
         return s.gameObject;
     }
 
@@ -137,13 +140,10 @@ public static partial class Scenes
         // the decoys the flocks come to
         for (int i = 0; i < 5; i++) Point(s.gameObject, "Decoy" + i, s.transform.position + new Vector3(i * 1.5f - 3, 0, (i % 2) * 1.5f));
         Set(s, "birdPrefab", Body<BirdFlyingScript>("goose", new Vector3(0, 0.35f, 0), new Vector3(0.5f, 0.4f, 0.9f), 1f, false));
-        Set(s, "player", h.capsule);
-        s.weaponController = h.weaponController;
-        s.mats = h.digits;
         s.decoyButton = h.buttonDecoy;
         s.decoyWhite = h.decoyWhite;
         s.decoyGray = h.decoyGray;
-        Counter(h, "Geese", slot, out s.numberDecimal, out s.numberHunderet);
+        Wire(h, s, "Geese", slot);
         return s.gameObject;
     }
 
@@ -168,10 +168,7 @@ public static partial class Scenes
             Point(pool, "SwimEnd", at[i] + (i % 2 == 0 ? new Vector3(6, 0, 2) : new Vector3(-6, 0, 2)));
         }
         Set(s, "birdPrefab", Body<DuckFlyingScript>("duck", new Vector3(0, 0.15f, 0), new Vector3(0.3f, 0.2f, 0.5f), 1f));
-        Set(s, "player", h.capsule);
-        s.weaponController = h.weaponController;
-        s.mats = h.digits;
-        Counter(h, "Ducks", slot, out s.numberDecimal, out s.numberHunderet);
+        Wire(h, s, "Ducks", slot);
         return s.gameObject;
     }
 
@@ -186,10 +183,7 @@ public static partial class Scenes
             P(-24, 58), P(-55, 68), P(-42, 42), P(-34, 62), P(-27, 53),
         });
         Set(s, "harePrefab", Beast<BeastMoveScript>("hareLow", new Vector3(0, 0.25f, 0), new Vector3(0.3f, 0.4f, 0.6f), 3f));
-        Set(s, "player", h.capsule);
-        s.weaponController = h.weaponController;
-        s.mats = h.digits;
-        Counter(h, "Hares", slot, out s.numberDecimal, out s.numberHunderet);
+        Wire(h, s, "Hares", slot);
         return s.gameObject;
     }
 
@@ -202,13 +196,10 @@ public static partial class Scenes
             P(-110, 85), P(-120, 55), P(-130, 105), P(-140, 70), P(-150, 120),
         });
         Set(s, "boarPrefab", Beast<BoarMoveScript>("boar", new Vector3(0, 0.5f, 0), new Vector3(0.7f, 0.9f, 1.5f), 80f));
-        Set(s, "player", h.capsule);
         Set(s, "fpCamera", h.fpCamera);
         Set(s, "moveController", h.moveController);
-        s.weaponController = h.weaponController;
         s.HP = 150;
-        s.mats = h.digits;
-        Counter(h, "Boars", slot, out s.numberDecimal, out s.numberHunderet);
+        Wire(h, s, "Boars", slot);
         return s.gameObject;
     }
 
@@ -221,12 +212,9 @@ public static partial class Scenes
             P(110, 80), P(120, 60), P(130, 110), P(140, 45), P(150, 90),
         });
         Set(s, "foxPrefab", Beast<FoxMoveScript>("Fox_low", new Vector3(0, 0.3f, 0), new Vector3(0.3f, 0.5f, 0.9f), 10f));
-        Set(s, "player", h.capsule);
         Set(s, "fpCamera", h.fpCamera);
         Set(s, "moveController", h.moveController);
-        s.weaponController = h.weaponController;
-        s.mats = h.digits;
-        Counter(h, "Foxes", slot, out s.numberDecimal, out s.numberHunderet);
+        Wire(h, s, "Foxes", slot);
         return s.gameObject;
     }
 
@@ -240,12 +228,9 @@ public static partial class Scenes
         });
         // the field's name is spelt with a Cyrillic 'с'
         Set(s, "\u0441alfPrefab", Beast<CalfMoveScript>("Calf_low", new Vector3(0, 0.65f, 0), new Vector3(0.6f, 1.2f, 1.4f), 60f));
-        Set(s, "player", h.capsule);
         Set(s, "fpCamera", h.fpCamera);
         Set(s, "moveController", h.moveController);
-        s.weaponController = h.weaponController;
-        s.mats = h.digits;
-        Counter(h, "Calves", slot, out s.numberDecimal, out s.numberHunderet);
+        Wire(h, s, "Calves", slot);
         return s.gameObject;
     }
 
