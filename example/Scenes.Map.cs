@@ -1,4 +1,4 @@
-// The hunting map around the hunter (the Capsule stands at (0, 1, 0) and faces +z): the terrain, every
+// The hunting map around the hunter (the Capsule stands at Origin + (0, 1, 0), the middle of the terrain, and faces +z): the terrain, every
 // spawner MainScript knows with the children its script reads, the animal and target prefabs, the counters,
 // and the buttons that reach the spawners. Blank placeholder art: colliders, bodies and scripts only.
 //
@@ -12,7 +12,7 @@
 //   woodcocks  land within 20 m of a point behind-right, 43 m away, 2 m up (on bushes: the stand-in's bodies
 //              do not stop at the ground, and a woodcock circling its landing spot dips up to ~1.7 m below it)
 //   range      standing targets ahead-right at 25..30 m and 45..52 m; running boar targets in four lanes
-//              x = 20..38 running from z = 60 to z = 25; plate throwers 20..27 m ahead-right
+//              20..38 m right running from 60 m to 25 m ahead; plate throwers 20..27 m ahead-right
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,7 +20,7 @@ public static partial class Scenes
 {
     static void BuildSpawners(Hunter h)
     {
-        BuildTerrain();
+        BuildTerrain(Vector3.zero);
         MainScript main = h.main;
 
         main.spawnWoodcock = BuildWoodcocks(h, 0);
@@ -52,7 +52,7 @@ public static partial class Scenes
     static Vector3 P(float bearing, float distance)
     {
         float a = bearing * Mathf.Deg2Rad;
-        return new Vector3(Mathf.Sin(a) * distance, 0, Mathf.Cos(a) * distance);
+        return Origin + new Vector3(Mathf.Sin(a) * distance, 0, Mathf.Cos(a) * distance);
     }
 
     // An empty child at a world position.
@@ -152,10 +152,10 @@ public static partial class Scenes
         // the lake: its surface level with the ground, named as the duck script knows water
         var lake = Add<BoxCollider>(null, "WaterBasicDaytime");
         lake.size = new Vector3(50, 1, 30);
-        lake.transform.position = new Vector3(0, -0.5f, 67);
+        lake.transform.position = Origin + new Vector3(0, -0.5f, 67);
 
         // children 0..2 unread; child 3 holds the ten pools, each with the end of its swim as child 0
-        var s = Spawner<DuckSpawnScript>("SpawnDuck", new Vector3(0, 0, 67), 3);
+        var s = Spawner<DuckSpawnScript>("SpawnDuck", Origin + new Vector3(0, 0, 67), 3);
         var pools = Add<Transform>(s.gameObject, "Pools").gameObject;
         Vector3[] at =
         {
@@ -164,8 +164,8 @@ public static partial class Scenes
         };
         for (int i = 0; i < at.Length; i++)
         {
-            var pool = Point(pools, "Pool" + i, at[i]);
-            Point(pool, "SwimEnd", at[i] + (i % 2 == 0 ? new Vector3(6, 0, 2) : new Vector3(-6, 0, 2)));
+            var pool = Point(pools, "Pool" + i, Origin + at[i]);
+            Point(pool, "SwimEnd", Origin + at[i] + (i % 2 == 0 ? new Vector3(6, 0, 2) : new Vector3(-6, 0, 2)));
         }
         Set(s, "birdPrefab", Body<DuckFlyingScript>("duck", new Vector3(0, 0.15f, 0), new Vector3(0.3f, 0.2f, 0.5f), 1f));
         Wire(h, s, "Ducks", slot);
@@ -250,12 +250,12 @@ public static partial class Scenes
     // so each lane runs straight from larger to smaller z.
     static GameObject BuildTargetBoars(Hunter h)
     {
-        var s = Spawner<TargetBoarSpawnScrit>("SpawnTargetBoar", new Vector3(29, 0, 42), 0);
+        var s = Spawner<TargetBoarSpawnScrit>("SpawnTargetBoar", Origin + new Vector3(29, 0, 42), 0);
         float[] lanes = { 20, 26, 32, 38 };
         for (int i = 0; i < lanes.Length; i++)
         {
-            Point(s.gameObject, "Start" + i, new Vector3(lanes[i], 0, 60));
-            Point(s.gameObject, "Finish" + i, new Vector3(lanes[i], 0, 25));
+            Point(s.gameObject, "Start" + i, Origin + new Vector3(lanes[i], 0, 60));
+            Point(s.gameObject, "Finish" + i, Origin + new Vector3(lanes[i], 0, 25));
         }
         Set(s, "targetPrefab", Body<MoveTargetBoarScript>("targetBoar", new Vector3(0, 0.5f, 0), new Vector3(0.4f, 0.9f, 1.4f), 1f, false));
         s.weaponController = h.weaponController;
@@ -266,9 +266,9 @@ public static partial class Scenes
     // with 0.05 kg it flies ~2.8 s, landing ~37 m further to the left and ahead.
     static GameObject BuildPlates(Hunter h)
     {
-        var s = Spawner<TargetPlateSpawnScript>("SpawnTargetPlate", new Vector3(20, 0, 23), 0);
+        var s = Spawner<TargetPlateSpawnScript>("SpawnTargetPlate", Origin + new Vector3(20, 0, 23), 0);
         Vector3[] throwers = { new Vector3(15, 1, 20), new Vector3(18, 1, 24), new Vector3(22, 1, 22), new Vector3(25, 1, 27) };
-        for (int i = 0; i < throwers.Length; i++) Point(s.gameObject, "Thrower" + i, throwers[i]);
+        for (int i = 0; i < throwers.Length; i++) Point(s.gameObject, "Thrower" + i, Origin + throwers[i]);
         Set(s, "targetPrefab", Body<MoveTargetPlateScript>("plate", Vector3.zero, new Vector3(0.3f, 0.1f, 0.3f), 0.05f, false));
         s.weaponController = h.weaponController;
         return s.gameObject;

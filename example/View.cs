@@ -1,5 +1,5 @@
-// A plain text view of the screen, on request: the interface's texts, sprites and counters,
-// and the animals and targets around the hunter with their distance and bearing.
+// A plain text view of the screen, on request: the interface's texts, sprites and counters, the minimap's
+// view, and the animals and targets around the hunter with their distance and bearing.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -24,6 +24,13 @@ public static class View
         MoveScript move = hunter.GetComponent<MoveScript>();
         lines.Add("hunter at " + P(hunter.transform.position) + " heading " + F(hunter.transform.eulerAngles.y) + " pitch " + F(-Signed(eye.eulerAngles.x))
             + " fov " + F(eye.GetComponent<Camera>().fieldOfView) + (move != null && move.IsDead ? "  KNOCKED DOWN" : ""));
+        GameObject map = GameObject.Find("MiniMapCamera");
+        if (map != null)
+        {
+            MiniMapCamera mini = map.GetComponent<MiniMapCamera>();
+            lines.Add("minimap centre (" + F(map.transform.position.x) + ", " + F(map.transform.position.z) + ") width "
+                + F(map.GetComponent<Camera>().orthographicSize * 2) + (mini.canvas.sortingOrder > mini.interfaceCanvas.sortingOrder ? "  ENLARGED" : ""));
+        }
         var seen = new List<(float, string)>();
         foreach (GameObject root in Host.Live.ToList())
         {

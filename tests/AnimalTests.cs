@@ -275,8 +275,8 @@ public class AnimalRuleTests : AnimalTest
         Assert.All(Speeds(hares).Values, speed => Assert.InRange(speed, 1, 3));   // walking, 2 m/s
 
         // the hunter steps up to 35 m from the nearest hare
-        Vector3 near = hares[0].transform.position;
-        Hunter.position = new Vector3(near.x, 0, near.z) * (1 - 35 / new Vector3(near.x, 0, near.z).magnitude) + Vector3.up;
+        Vector3 near = hares[0].transform.position - Scenes.Origin;
+        Hunter.position = Scenes.Origin + new Vector3(near.x, 0, near.z) * (1 - 35 / new Vector3(near.x, 0, near.z).magnitude) + Vector3.up;
         int fear = Find<HareSpawnScript>("SpawnHare").distanceStandart;
         var within = hares.Where(h => (h.transform.position - Hunter.position).magnitude < fear - 2).ToList();
         var beyond = hares.Where(h => (h.transform.position - Hunter.position).magnitude > fear + 2).ToList();
@@ -295,7 +295,7 @@ public class AnimalRuleTests : AnimalTest
         Host.Step(31);
         List<MonoBehaviour> hares = Alive("hare");
         // a hit 45 m behind the far end of the hares: only those within 50 m of it run
-        Vector3 far = hares.Last().transform.position, hit = far + far.normalized * 45;
+        Vector3 far = hares.Last().transform.position, hit = far + (far - Scenes.Origin).normalized * 45;
         var near = hares.Where(h => (h.transform.position - hit).magnitude < 48).ToList();
         var rest = hares.Where(h => (h.transform.position - hit).magnitude > 52).ToList();
         Assert.NotEmpty(near);

@@ -70,7 +70,7 @@ public class HunterHuntTests : HunterTest
         Program.Drag("MoveJoystick", centre);
         Program.Drag("MoveJoystick", centre + new Vector2(0, 100));
         Seconds(1);
-        Assert.Equal(1.5f, Hunter.position.z, 1);   // the scoped hunter creeps
+        Assert.Equal(Scenes.Origin.z + 1.5f, Hunter.position.z, 1);   // the scoped hunter creeps
 
         Program.Press("SeetDown");
         Assert.Equal(("stand_gray", "shoot_gray"), (Find<Button>("Stand").image.sprite.name, Find<Button>("Fire").image.sprite.name));
@@ -162,7 +162,7 @@ public class HunterControlsTests : HunterTest
         Program.Drag("MoveJoystick", centre + new Vector2(0, 100));
         Assert.True(knob.anchoredPosition.y > 0 && knob.anchoredPosition.x == 0);
         Seconds(1);
-        Assert.Equal(4f, Hunter.position.z, 1);
+        Assert.Equal(Scenes.Origin.z + 4f, Hunter.position.z, 1);
 
         Program.Drag("MoveJoystick", centre + new Vector2(-100, 0));
         Assert.True(knob.anchoredPosition.x < 0 && knob.anchoredPosition.y == 0);
@@ -200,25 +200,47 @@ public class HunterControlsTests : HunterTest
         Assert.Equal(("0", fov), (Shown("Zoom"), eye.fieldOfView));
     }
 
+    // A second's walk with the move joystick dragged by the given offset, then the finger lifted.
+    static void Walk(Vector2 drag)
+    {
+        Vector2 centre = ((RectTransform)GameObject.Find("MoveJoystick").transform).position;
+        Program.Drag("MoveJoystick", centre);
+        Program.Drag("MoveJoystick", centre + drag);
+        Seconds(1);
+        Program.Release("MoveJoystick");
+    }
+
     [Fact]
     public void TheMinimapFollowsTheHunterAndEnlargesAndBack()
     {
         Load(Scenes.Hunt);
         Transform map = GameObject.Find("MiniMapCamera").transform;
-        Hunter.position = new Vector3(300, 1, 400);
-        Host.Step(1);
-        Assert.Equal((300f, 400f), (map.position.x, map.position.z));
-        Hunter.position = new Vector3(1990, 1, 400);   // near the terrain's edge it stops
-        Host.Step(1);
-        Assert.Equal((1950f, 400f), (map.position.x, map.position.z));
+        Vector2 Centre() => new Vector2(map.position.x, map.position.z);
+        Vector2 Ground() => new Vector2(Hunter.position.x, Hunter.position.z);
+        Assert.Equal(Ground(), Centre());
+        foreach (Vector2 drag in new[] { new Vector2(0, 100), new Vector2(100, 0), new Vector2(0, -100), new Vector2(-100, 0) })
+        {
+            Vector2 from = Ground();
+            Walk(drag);
+            Assert.True(Vector2.Distance(from, Ground()) > 3, "walked from " + from + " to " + Ground());
+            Assert.Equal(Ground(), Centre());
+        }
 
         Program.Press("ScaleMap");
+        Walk(new Vector2(0, 100));
+        Assert.Equal(new Vector3(50, 50, 50), map.position);   // the enlarged view stays put
         Assert.Equal((1, 0), (Find<Canvas>("MiniMap").sortingOrder, Find<Canvas>("Interface").sortingOrder));
         Assert.Equal(new Vector2(720, 720), ((RectTransform)GameObject.Find("MapBackground").transform).sizeDelta);
         Program.Press("ScaleMap");
+        Walk(new Vector2(100, 0));
+        Assert.Equal(Ground(), Centre());
         Assert.Equal((0, 1), (Find<Canvas>("MiniMap").sortingOrder, Find<Canvas>("Interface").sortingOrder));
         Assert.Equal(new Vector2(288, 288), ((RectTransform)GameObject.Find("MapBackground").transform).sizeDelta);
         Assert.Equal(1, Sent("used_minimap"));
+
+        Hunter.position = new Vector3(Scenes.TerrainSize - 10, 1, Scenes.Origin.z);   // near the terrain's edge it stops
+        Host.Step(1);
+        Assert.Equal(new Vector2(Scenes.TerrainSize - 50, Scenes.Origin.z), Centre());
     }
 
     [Fact]

@@ -80,18 +80,19 @@ public class RangeTests : MenuJobTest
         StopClock();
         var spawner = Find<TargetBoarSpawnScrit>("SpawnTargetBoar");
         List<MoveTargetBoarScript> boars = All<MoveTargetBoarScript>();
+        float Z(Component boar) => boar.transform.position.z - Scenes.Origin.z;   // metres ahead of the hunter's start
         spawner.StartMove(T0);          // each lane draws its start 1..19 s on
         spawner.StartMove(T0 + 20);
-        for (int i = 0; i < 300 && boars.Any(b => b.transform.position.z > 24); i++) Host.Step(1);
-        Assert.All(boars, b => Assert.True(b.transform.position.z <= 24, "did not pass its finish: " + b.transform.position));
-        Assert.Equal(new float[] { 20, 26, 32, 38 }, boars.Select(b => Mathf.Round(b.transform.position.x)));
+        for (int i = 0; i < 300 && boars.Any(b => Z(b) > 24); i++) Host.Step(1);
+        Assert.All(boars, b => Assert.True(Z(b) <= 24, "did not pass its finish: " + b.transform.position));
+        Assert.Equal(new float[] { 20, 26, 32, 38 }, boars.Select(b => Mathf.Round(b.transform.position.x - Scenes.Origin.x)));
 
         spawner.StartMove(T0 + 50);
-        Assert.All(boars, b => Assert.True(b.transform.position.z < 25));
+        Assert.All(boars, b => Assert.True(Z(b) < 25));
         spawner.StartMove(T0 + 51);
-        Assert.All(boars, b => Assert.Equal(60, b.transform.position.z));
+        Assert.All(boars, b => Assert.Equal(60, Z(b)));
         Host.Step(30);
-        Assert.All(boars, b => Assert.InRange(b.transform.position.z, 50, 59.9f));
+        Assert.All(boars, b => Assert.InRange(Z(b), 50, 59.9f));
     }
 
     [Fact]
