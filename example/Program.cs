@@ -83,11 +83,14 @@ public static class Program
         Toggle toggle = target.GetComponent<Toggle>();
         if (toggle != null)
         {
-            toggle.isOn = !toggle.isOn;
+            if (toggle.interactable) toggle.isOn = !toggle.isOn;
             return;
         }
         Button button = target.GetComponent<Button>();
-        if (button != null) button.onClick.Invoke();
+        if (button != null)
+        {
+            if (button.interactable) button.onClick.Invoke();
+        }
         else Host.Output("'" + name + "' is not a button");
     }
 
@@ -96,7 +99,8 @@ public static class Program
         GameObject target = Named(name);
         if (target == null) return;
         PointerEventData data = new PointerEventData(null) { position = point };
-        if (!touches.ContainsKey(target))
+        if (touches.TryGetValue(target, out Vector2 previous)) data.delta = point - previous;
+        else
         {
             data.pressPosition = point;
             foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>()) handler.OnPointerDown(data);

@@ -166,6 +166,10 @@ public class HunterControlsTests : HunterTest
 
         Program.Drag("MoveJoystick", centre + new Vector2(-100, 0));
         Assert.True(knob.anchoredPosition.x < 0 && knob.anchoredPosition.y == 0);
+        Vector3 from = Hunter.position;
+        Program.Drag("MoveJoystick", centre + new Vector2(-10, -10));   // back-left as fast as ahead
+        Seconds(1);
+        Assert.Equal(4f, Vector3.Distance(from, Hunter.position), 1);
         Program.Release("MoveJoystick");
         Assert.Equal(Vector2.zero, knob.anchoredPosition);
         Vector3 stopped = Hunter.position;
@@ -180,9 +184,14 @@ public class HunterControlsTests : HunterTest
         Program.Drag("TurnJoystick", new Vector2(900, 300));
         Program.Drag("TurnJoystick", new Vector2(1000, 300));
         Host.Step(3);
+        Program.Drag("TurnJoystick", new Vector2(1100, 400));   // up-right and back down-left by the same offset
+        Host.Step(3);
+        Program.Drag("TurnJoystick", new Vector2(1000, 300));
+        Host.Step(3);
         Program.Release("TurnJoystick");
         Assert.Equal(5f, Hunter.eulerAngles.y, 2);
         Assert.Equal(5f, Eye.eulerAngles.y, 2);
+        Assert.Equal(0f, Eye.eulerAngles.x, 2);
         Assert.Equal(1, Sent("used_turn"));
     }
 
@@ -228,7 +237,8 @@ public class HunterControlsTests : HunterTest
 
         Program.Press("ScaleMap");
         Walk(new Vector2(0, 100));
-        Assert.Equal(new Vector3(50, 50, 50), map.position);   // the enlarged view stays put
+        Assert.Equal(new Vector3(Scenes.TerrainSize / 2, 50, Scenes.TerrainSize / 2), map.position);   // the enlarged view stays put
+        Assert.Equal(Scenes.TerrainSize / 2, map.GetComponent<Camera>().orthographicSize);   // over the whole terrain
         Assert.Equal((1, 0), (Find<Canvas>("MiniMap").sortingOrder, Find<Canvas>("Interface").sortingOrder));
         Assert.Equal(new Vector2(720, 720), ((RectTransform)GameObject.Find("MapBackground").transform).sizeDelta);
         Program.Press("ScaleMap");
@@ -329,9 +339,15 @@ public class HunterRuleTests : HunterTest
         Seconds(1);
         Assert.Equal(4f, Hunter.position.z, 1);
 
-        Program.Drag("MoveJoystick", new Vector2(100, 370));
+        Program.Drag("MoveJoystick", new Vector2(100, 470));
         Seconds(1);
         Assert.Equal(4f + 9f, Hunter.position.z, 1);
+
+        Program.Release("MoveJoystick");   // the threshold counts from where the finger touched, not from the screen's edge
+        Program.Drag("MoveJoystick", new Vector2(100, 400));
+        Program.Drag("MoveJoystick", new Vector2(100, 500));
+        Seconds(1);
+        Assert.Equal(4f + 9f + 4f, Hunter.position.z, 1);
     }
 
     [Fact]

@@ -9,6 +9,7 @@ public class Global
 
     public static string PARAMETER_USED_AIMING = "used_aiming";
     public static string PARAMETER_USED_SHOOT_M = "used_shoot_m";
+    public static string PARAMETER_USED_SHOOT_A = "used_shoot_a";
     public static string PARAMETER_USED_TURN = "used_turn";
     public static string PARAMETER_USED_MINIMAP = "used_minimap";
 

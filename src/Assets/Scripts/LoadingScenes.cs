@@ -41,6 +41,7 @@ public class LoadingScenes : MonoBehaviour {
     IEnumerator LoadSceneAsync() // корутина для загрузки ассинхронно
     {
         AsyncOperation operation; //Создаём переменную, в которую будет записываться информация о загружаемой сцене
+        string sceneName = PlayerPrefs.HasKey(Global.SCENE_TARGET_NAME) ? PlayerPrefs.GetString(Global.SCENE_TARGET_NAME) : "Home";
         if (Application.CanStreamedLevelBeLoaded(PlayerPrefs.HasKey(Global.SCENE_TARGET_NAME) ? PlayerPrefs.GetString(Global.SCENE_TARGET_NAME): "Home")){
             Analytics.SendMessage(Analytics.MESSAGE_VOLUME + PlayerPrefs.GetFloat(Global.PARAMETER_VOLUME, 0f));
             Debug.Log("volume -- " + Analytics.MESSAGE_VOLUME + (int)(PlayerPrefs.GetFloat(Global.PARAMETER_VOLUME, 0f) * 10));
@@ -49,10 +50,11 @@ public class LoadingScenes : MonoBehaviour {
         }
         else
         {
+            sceneName = "Home";
             operation = SceneManager.LoadSceneAsync("Home");
         }
 
-        Analytics.SendMessage(Analytics.MESSAGE_MAP_STARTED + (PlayerPrefs.HasKey(Global.SCENE_TARGET_NAME) ? PlayerPrefs.GetString(Global.SCENE_TARGET_NAME) : "Home"));
+        Analytics.SendMessage(Analytics.MESSAGE_MAP_STARTED + sceneName);
             
         while (!operation.isDone)// Проверяем, завершена ли загрузка сцены 
         {                          // Если загрузка не завершена, 

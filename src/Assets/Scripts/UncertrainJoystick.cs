@@ -67,7 +67,7 @@ public class UncertrainJoystick : MonoBehaviour, IDragHandler, IPointerUpHandler
                 touchPos.y -= center.y; 
             }
             float scaling = 5.0f;
-            if (touchPos.x < 5.0f || touchPos.y < 5.0f)
+            if (Mathf.Abs(touchPos.x) < 5.0f || Mathf.Abs(touchPos.y) < 5.0f)
             {
                 scaling = 20.0f;
             }

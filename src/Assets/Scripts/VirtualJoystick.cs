@@ -43,21 +43,21 @@ public class VirtualJoystick : MonoBehaviour, IDragHandler, IPointerUpHandler, I
             inputDirection = new Vector3(x, 0, z);
             inputDirection = (inputDirection.magnitude > 1.0f) ? inputDirection.normalized : inputDirection;
             int scaling;
-            if (Mathf.Abs(x) <= 0.8 && Mathf.Abs(z) <= 0.8)
+            if (Mathf.Abs(x) <= 0.1 && Mathf.Abs(z) <= 0.1)
             {
-                scaling = 6;
-            } else if (Mathf.Abs(x) <= 0.5 && Mathf.Abs(z) <= 0.5)
-            {
-                scaling = 7;
-            } else if (Mathf.Abs(x) <= 0.3 && Mathf.Abs(z) <= 0.3)
-            {
-                scaling = 8;
+                scaling = 10;
             } else if (Mathf.Abs(x) <= 0.2 && Mathf.Abs(z) <= 0.2)
             {
                 scaling = 9;
-            } else if (Mathf.Abs(x) <= 0.1 && Mathf.Abs(z) <= 0.1)
+            } else if (Mathf.Abs(x) <= 0.3 && Mathf.Abs(z) <= 0.3)
             {
-                scaling = 10;
+                scaling = 8;
+            } else if (Mathf.Abs(x) <= 0.5 && Mathf.Abs(z) <= 0.5)
+            {
+                scaling = 7;
+            } else if (Mathf.Abs(x) <= 0.8 && Mathf.Abs(z) <= 0.8)
+            {
+                scaling = 6;
             }
             else
             {

@@ -67,9 +67,10 @@ public class MoveController : MonoBehaviour, IDragHandler, IPointerUpHandler, IP
     public void OnDrag(PointerEventData eventData) {
         Vector2 position; 
         if (RectTransformUtility.ScreenPointToLocalPointInRectangle(backgroundImg.rectTransform, eventData.position, eventData.pressEventCamera, out position)) {
-            if(eventData.position.y > 0){
-                if(Mathf.Abs(eventData.position.x) < (eventData.position.y/3f*2f)){
-                    if(eventData.position.y > backgroundImg.rectTransform.sizeDelta.y*percent/100){
+            Vector2 offset = position - center;
+            if(offset.y > 0){
+                if(Mathf.Abs(offset.x) < (offset.y/3f*2f)){
+                    if(offset.y > backgroundImg.rectTransform.sizeDelta.y*percent/100){
                         isRun = true;
                     }else{
                         isRun = false;
@@ -103,7 +104,7 @@ public class MoveController : MonoBehaviour, IDragHandler, IPointerUpHandler, IP
             }
 
             float count = 5;
-            if(position.x < 5 || position.y < 5){
+            if(Mathf.Abs(position.x) < 5 || Mathf.Abs(position.y) < 5){
                 count = 20;
             }
 
@@ -135,5 +136,6 @@ public class MoveController : MonoBehaviour, IDragHandler, IPointerUpHandler, IP
 
     public void OnPointerUp(PointerEventData eventData) {
          InputDirection = Vector3.zero;
+         isRun = false;
     }
 }

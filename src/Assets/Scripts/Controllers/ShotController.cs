@@ -326,9 +326,9 @@ public class ShotController : MonoBehaviour, FireController.OnFireCallbackListen
                 if (clk > 20) {
                     clk = 0;
                     if (!(hit.transform.GetComponent(typeof(IAnimalMove)) as IAnimalMove).isDead()) {
-                        if (!PlayerPrefs.HasKey(Global.PARAMETER_USED_SHOOT_M)) {
+                        if (!PlayerPrefs.HasKey(Global.PARAMETER_USED_SHOOT_A)) {
                             Analytics.SendMessage(Analytics.MESSAGE_USED_SHOOT_A);
-                            PlayerPrefs.SetInt(Global.PARAMETER_USED_SHOOT_M, 1);
+                            PlayerPrefs.SetInt(Global.PARAMETER_USED_SHOOT_A, 1);
                         }
                         flagShoot = false;
                         bandolier.DecBullet();

@@ -71,8 +71,8 @@ public class MiniMapCamera : MonoBehaviour
         {
             canvas.sortingOrder = 1;
             interfaceCanvas.sortingOrder = 0;
-            transform.GetComponent<Camera>().transform.position = new Vector3(distance * 2f, distance * 2f, distance * 2f);
-            camera.orthographicSize = distance * 2f;
+            transform.GetComponent<Camera>().transform.position = new Vector3(terrainWidth / 2f, distance * 2f, terraineHeight / 2f);
+            camera.orthographicSize = Mathf.Max(terrainWidth, terraineHeight) / 2f;
             background.transform.position = new Vector3(width / 2f, height / 2f, 0f);
             background.GetComponent<RectTransform>().sizeDelta = new Vector2(height, height);
             map.GetComponent<RectTransform>().sizeDelta = new Vector2(height, height);
