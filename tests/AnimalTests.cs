@@ -129,6 +129,18 @@ public class AnimalJobTests : AnimalTest
         Vector3 home = boar.transform.position;
         Random.InitState(0);                        // its roll: a wounded boar charges (70 %)
         Hit(boar, 10);
+        Host.Step(10);
+        // the hunter steps to the charging boar's left: it turns to him by small steps, not about
+        Vector3 side = boar.transform.position + Quaternion.Euler(0, -60, 0) * boar.transform.forward * 15;
+        Hunter.position = new Vector3(side.x, Hunter.position.y, side.z);
+        float turnedFrom = boar.transform.eulerAngles.y;
+        for (int i = 0; i < 5; i++)
+        {
+            float yaw = boar.transform.eulerAngles.y;
+            Host.Step(1);
+            Assert.InRange(Mathf.DeltaAngle(yaw, boar.transform.eulerAngles.y), -3f, 3f);
+        }
+        Assert.True(Mathf.DeltaAngle(turnedFrom, boar.transform.eulerAngles.y) < 0);
         for (int frames = 0; frames < 450 && !KnockedDown; frames += 5) Host.Step(5);
 
         Assert.True(KnockedDown);
@@ -286,6 +298,18 @@ public class AnimalRuleTests : AnimalTest
         var speeds = Speeds(hares);
         Assert.All(within, h => Assert.InRange(speeds[h], 10, 13));             // running, 12 m/s
         Assert.All(beyond, h => Assert.InRange(speeds[h], 1, 3));
+    }
+
+    [Fact]
+    public void AFoxScaredByAHitNearItRunsInItsRunningShape()
+    {
+        Hunt(1);
+        Host.Step(31);
+        MonoBehaviour fox = Alive("fox")[0];
+        Main.SendShotMessageCollege(fox.transform.position);
+        Host.Step(1);
+        BoxCollider box = fox.GetComponent<BoxCollider>();
+        Assert.Equal((new Vector3(0, 0.25f, 0.1f), new Vector3(0.2f, 0.42f, 0.6f)), (box.center, box.size));
     }
 
     [Fact]

@@ -109,6 +109,9 @@ public class RangeTests : MenuJobTest
         Host.Step(15);
         Assert.True(boar.isDead());
         Assert.True(boar.transform.position.y < -0.5f, "a hit boar target falls: " + boar.transform.position);
+        float speed = -boar.GetComponent<Rigidbody>().velocity.z;
+        Host.Step(15);
+        Assert.True(-boar.GetComponent<Rigidbody>().velocity.z < speed * 0.9f, "a hit boar target is no longer driven");
         Assert.Equal(10, PlayerPrefs.GetInt(LevelScript.KEY_CURRENT_PROGRESS));
 
         spawner.StartMove(T0 + 50);

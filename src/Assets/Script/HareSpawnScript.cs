@@ -84,6 +84,7 @@ public class HareSpawnScript : MonoBehaviour, ISpawnScript
         this.time = time;
         if (PlayerPrefs.HasKey(Global.PARAMETER_HARE_COUNT_SECOND + sceneName))
         {
+            secondSpawn = PlayerPrefs.GetInt(Global.PARAMETER_HARE_COUNT_SECOND + sceneName);
             RestoreState();
         }
         start = true;

@@ -100,6 +100,7 @@ public class BoarSpawnScript : MonoBehaviour, ISpawnScript {
         this.time = time;
         if (PlayerPrefs.HasKey(Global.PARAMETER_BOAR_COUNT_SECOND + sceneName))
         {
+            secondSpawn = PlayerPrefs.GetInt(Global.PARAMETER_BOAR_COUNT_SECOND + sceneName);
             RestoreState();
         }
         start = true;

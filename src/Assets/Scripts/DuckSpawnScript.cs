@@ -121,6 +121,7 @@ public class DuckSpawnScript : MonoBehaviour, ISpawnScript {
 		CountAliveBird();
 		if (PlayerPrefs.HasKey(Global.PARAMETER_DUCK_COUNT_SECOND + sceneName))
 		{
+			secondSpawn = PlayerPrefs.GetInt(Global.PARAMETER_DUCK_COUNT_SECOND + sceneName);
 			RestoreState();
 			CountAliveBird();
 		}

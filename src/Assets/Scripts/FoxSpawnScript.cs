@@ -83,6 +83,7 @@ public class FoxSpawnScript : MonoBehaviour, ISpawnScript
     this.time = time;
     if (PlayerPrefs.HasKey(Global.PARAMETER_FOX_COUNT_SECOND + sceneName))
     {
+      secondSpawn = PlayerPrefs.GetInt(Global.PARAMETER_FOX_COUNT_SECOND + sceneName);
       RestoreState();
     }
 

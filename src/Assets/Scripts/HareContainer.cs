@@ -230,7 +230,7 @@ public class HareContainer : IBeastContainer, IAnimalContainer
     this.startPosition = this.finishPosition;
     GetFinishPosition();
     isMove = false;
-    this.timeStartMoving = time + UnityEngine.Random.Range(1, 2);
+    this.timeStartMoving = time + UnityEngine.Random.Range(1, 3);
   }
 
   public void Death(long time)

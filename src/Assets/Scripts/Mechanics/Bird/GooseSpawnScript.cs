@@ -86,6 +86,7 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
 		CountAliveBird();
         if (PlayerPrefs.HasKey(Global.PARAMETER_GOOSE_COUNT_SECOND + sceneName))
         {
+            secondSpawn = PlayerPrefs.GetInt(Global.PARAMETER_GOOSE_COUNT_SECOND + sceneName);
             RestoreState();
             CountAliveBird();
         }
@@ -274,11 +275,11 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
         for (int j = 1; j < birdInFlock + 1; j++)
 		{
             Vector3 posBird = new Vector3(j * 2, 0, j * 2);
-			if (headBird.StartPosition.x == 389)
+			if (headBird.StartPosition.x == base.transform.position.x + 150)
 			{
 				posBird = new Vector3(j * 2, 0, j * 2);
 			}
-			else if (headBird.StartPosition.x == 189)
+			else if (headBird.StartPosition.x == base.transform.position.x - 150)
 			{
 				posBird = new Vector3(-j * 2, 0, j * 2);
 			}
@@ -297,11 +298,11 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
             bird.FlyingScript = (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript);
 			birdList.Add(bird);
 
-			if (headBird.StartPosition.x == base.transform.position.x + 200)
+			if (headBird.StartPosition.x == base.transform.position.x + 150)
 			{
                 posBird = new Vector3(j * 2, 0, -j * 2);
 			}
-			else if (headBird.StartPosition.x == base.transform.position.x - 200)
+			else if (headBird.StartPosition.x == base.transform.position.x - 150)
 			{
                 posBird = new Vector3(-j * 2, 0, -j * 2);
 			}
@@ -319,17 +320,22 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
             bird.FlyingScript = (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript);
 			birdList.Add(bird);
 		}
+		if (GetAliveBirdCount() - addingBirdCount == 1)
+		{
+			AddOneBird(headBird);
+			addingBirdCount++;
+		}
 
 	}
 
 	private void AddOneBird(GooseContainer headBird)
 	{
         Vector3 posBird = new Vector3(2, 0, 2);
-		if (headBird.StartPosition.x == base.transform.position.x + 200)
+		if (headBird.StartPosition.x == base.transform.position.x + 150)
 		{
             posBird = new Vector3(2, 0, 2);
 		}
-		else if (headBird.StartPosition.x == base.transform.position.x - 200)
+		else if (headBird.StartPosition.x == base.transform.position.x - 150)
 		{
             posBird = new Vector3(-2, 0, 2);
 		}

@@ -122,7 +122,7 @@ public class DuckContainer:IBirdContainer,IAnimalContainer
     public long TimeResp { get => timeResp; set => timeResp = value; }
     public Vector3 StartPosition()
     {
-        return position;
+        return positionsStart;
     }
 
     public long TimeStartMoving { get => timeStartMoving; set => timeStartMoving = value; }

@@ -268,6 +268,8 @@ public class BoarMoveScript : MonoBehaviour,IAnimalMove
                     angle = Vector3.Angle(transform.forward, vectorDirectionToTarget) * Mathf.PI / 180;
                     flagEnd = false;
 
+                    a = target - transform.position;
+                    b = transform.forward;
                     scalp = b.x * a.z - a.x * b.z;
                     if (scalp >= 0)
                     {
@@ -291,7 +293,7 @@ public class BoarMoveScript : MonoBehaviour,IAnimalMove
     }
     long ManageMove()
     {
-        int ran = UnityEngine.Random.Range(1, 5);
+        int ran = UnityEngine.Random.Range(1, 6);
 
         long timeout = 3;
         if (((BoarContainer)container).IsAlive)
@@ -392,6 +394,8 @@ public class BoarMoveScript : MonoBehaviour,IAnimalMove
 		anim.speed = animationSpeedNormal;
         bColCenter = new Vector3(0.3f, 0.2f, 0.15f);
         bColSize = new Vector3(0.6f, 0.4f, 1);
+        beastCollider.center = bColCenter;
+        beastCollider.size = bColSize;
 
 
         anim.SetBool(sleepStartBoolHash, true);
@@ -403,6 +407,8 @@ public class BoarMoveScript : MonoBehaviour,IAnimalMove
         speed = speedWalk;
         bColCenter = new Vector3(0, 0.55f, 0.15f);
         bColSize = new Vector3(0.2f, 1.1f, 1);
+        beastCollider.center = bColCenter;
+        beastCollider.size = bColSize;
 		anim.speed = animationSpeedFast;
     }
 
@@ -422,6 +428,8 @@ public class BoarMoveScript : MonoBehaviour,IAnimalMove
 
             bColCenter = new Vector3(0, 0.55f, 0.15f);
             bColSize = new Vector3(0.2f, 1.1f, 1);
+            beastCollider.center = bColCenter;
+            beastCollider.size = bColSize;
 
             flagManage = false;
 

@@ -40,7 +40,7 @@ public class MoveTargetScript : MonoBehaviour, ITarget, IAnimalMove
     public void StartMove()
     {
         transform.GetComponent<BoxCollider>().isTrigger = false;
-        this.transform.rotation = new Quaternion(0, 0, 0, 0);
+        this.transform.rotation = Quaternion.identity;
         transform.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
         dead = false;
     }

@@ -41,7 +41,7 @@ public class MoveTargetBoarScript : MonoBehaviour, ITarget, IAnimalMove
 
     System.Collections.IEnumerator StartMove(Vector3 target)
     {
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
         transform.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
         dead = false;
 
@@ -58,7 +58,7 @@ public class MoveTargetBoarScript : MonoBehaviour, ITarget, IAnimalMove
         GetComponent<Rigidbody>().velocity = Vector3.zero;
         GetComponent<Rigidbody>().drag = 0.5f;
 
-        while (distanceToTarget >= 1.0f)
+        while (distanceToTarget >= 1.0f && !dead)
         {
             if (!paused)
             {

@@ -71,6 +71,7 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
         this.time = time;
         if (PlayerPrefs.HasKey(Global.PARAMETER_CALF_COUNT_SECOND + sceneName))
         {
+            secondSpawn = PlayerPrefs.GetInt(Global.PARAMETER_CALF_COUNT_SECOND + sceneName);
             RestoreState();
         }
         start = true;

@@ -272,6 +272,8 @@ public class FoxMoveScript : MonoBehaviour, IAnimalMove
         anim.speed = animationSpeedNormal;
         bColCenter = new Vector3(0.3f, 0.2f, 0.15f);
         bColSize = new Vector3(0.6f, 0.4f, 1f);
+        beastCollider.center = bColCenter;
+        beastCollider.size = bColSize;
         anim.SetBool(sleepFlagHash, true);
         yield return new WaitForSeconds(8.15f);
         anim.SetBool(sleepFlagHash, false);
@@ -279,6 +281,8 @@ public class FoxMoveScript : MonoBehaviour, IAnimalMove
         speed = speedWalk;
         bColCenter = new Vector3(0f, 0.25f, 0.1f);
         bColSize  = new Vector3(0.2f, 0.42f, 0.6f);
+        beastCollider.center = bColCenter;
+        beastCollider.size = bColSize;
         anim.speed = animationSpeedFast;
     }
 
@@ -293,6 +297,8 @@ public class FoxMoveScript : MonoBehaviour, IAnimalMove
         {
             bColCenter = new Vector3(0f, 0.25f, 0.1f);
             bColSize  = new Vector3(0.2f, 0.42f, 0.6f);
+            beastCollider.center = bColCenter;
+            beastCollider.size = bColSize;
             flagManage = false;
             anim.speed = animationSpeedRun;
             anim.SetTrigger(runStartTriggerHash);

@@ -367,7 +367,7 @@ public class DuckFlyingScript : MonoBehaviour, IAnimalMove
 
     private long ManageMove()
     {
-        int number = Random.Range(1, 5);
+        int number = Random.Range(1, 6);
         long timePeriod = 3;
         switch (number)
         {
@@ -523,7 +523,7 @@ public class DuckFlyingScript : MonoBehaviour, IAnimalMove
         {
             anim.SetTrigger(waterDie);
             transform.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;
-            transform.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
+            transform.GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezeRotation;
         }
         else
         {
