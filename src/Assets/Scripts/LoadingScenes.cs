@@ -42,11 +42,11 @@ public class LoadingScenes : MonoBehaviour {
     {
         AsyncOperation operation; //Создаём переменную, в которую будет записываться информация о загружаемой сцене
         string sceneName = PlayerPrefs.HasKey(Global.SCENE_TARGET_NAME) ? PlayerPrefs.GetString(Global.SCENE_TARGET_NAME) : "Home";
-        if (Application.CanStreamedLevelBeLoaded(PlayerPrefs.HasKey(Global.SCENE_TARGET_NAME) ? PlayerPrefs.GetString(Global.SCENE_TARGET_NAME): "Home")){
+        if (Application.CanStreamedLevelBeLoaded(sceneName)){
             Analytics.SendMessage(Analytics.MESSAGE_VOLUME + PlayerPrefs.GetFloat(Global.PARAMETER_VOLUME, 0f));
             Debug.Log("volume -- " + Analytics.MESSAGE_VOLUME + (int)(PlayerPrefs.GetFloat(Global.PARAMETER_VOLUME, 0f) * 10));
             Analytics.SendMessage(Analytics.GUN_NAME + "_" + PlayerPrefs.GetString("weapon_name"));
-            operation = SceneManager.LoadSceneAsync(PlayerPrefs.HasKey(Global.SCENE_TARGET_NAME) ? PlayerPrefs.GetString(Global.SCENE_TARGET_NAME) : "Home");
+            operation = SceneManager.LoadSceneAsync(sceneName);
         }
         else
         {
