@@ -226,11 +226,10 @@ public static partial class Scenes
             P(150, 60), P(158, 100), P(166, 45), P(174, 120), P(182, 75),
             P(190, 40), P(198, 95), P(206, 65), P(210, 115), P(162, 85),
         });
-        // the field's name is spelt with a Cyrillic 'с'
         // the calf's model is at twice its size: CalfMoveScript's running box (0.2 x 0.65 x 0.6) is in its units
         var calf = Beast<CalfMoveScript>("Calf_low", new Vector3(0, 0.33f, 0), new Vector3(0.3f, 0.6f, 0.7f), 60f);
         calf.transform.localScale = new Vector3(2, 2, 2);
-        Set(s, "\u0441alfPrefab", calf);
+        Set(s, "calfPrefab", calf);
         Set(s, "fpCamera", h.fpCamera);
         Set(s, "moveController", h.moveController);
         Wire(h, s, "Calves", slot);

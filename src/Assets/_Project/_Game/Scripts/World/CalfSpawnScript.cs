@@ -5,18 +5,18 @@ using UnityEngine.SceneManagement;
 
 public class CalfSpawnScript : MonoBehaviour, ISpawnScript
 {
-    [SerializeField] private GameObject сalfPrefab;
+    [SerializeField] private GameObject calfPrefab;
     [SerializeField] private GameObject player;
     [SerializeField] private FPCamera fpCamera;
     [SerializeField] private MoveController moveController;
     public WeaponScopedController weaponController;
-    List<CalfContainer> сalfList;
-    CalfContainer сalf;
+    List<CalfContainer> calfList;
+    CalfContainer calf;
     GameObject obj;
     private long time;
     private bool start;
     public int countSpawnPoint = 10;
-    public int сalfCount = 5;
+    public int calfCount = 5;
     public int timeSpawn = 180;
     public int distanceStandart = 30;
     public int distanceIncreaceFear = 150;
@@ -28,7 +28,7 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
     private int secondSpawn;
     private bool isRestoreState;
     private bool isSaveState;
-    private bool killFirsсalf;
+    private bool killFirsCalf;
     
     void Start()
     {
@@ -38,16 +38,16 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
         
         if (!PlayerPrefs.HasKey(Global.PARAMETER_CALF_COUNT_SECOND + sceneName))
         {
-            сalfList = new List<CalfContainer>();
-            for (int i = 0; i < сalfCount; i++)
+            calfList = new List<CalfContainer>();
+            for (int i = 0; i < calfCount; i++)
             {
-                сalf = new CalfContainer(true, 0, 0, 15, 90, positionPoint);
-                obj = Instantiate(сalfPrefab, сalf.StartPosition, Quaternion.identity);
+                calf = new CalfContainer(true, 0, 0, 15, 90, positionPoint);
+                obj = Instantiate(calfPrefab, calf.StartPosition, Quaternion.identity);
                 (obj.GetComponent(typeof(CalfMoveScript)) as CalfMoveScript).SetSpawnScript(this);
                 (obj.GetComponent(typeof(CalfMoveScript)) as CalfMoveScript).SetPlayer(player);
-                сalf.MoveScript = obj.GetComponent(typeof(CalfMoveScript)) as CalfMoveScript;
-                сalf.SetPrefab(obj);
-                сalfList.Add(сalf);
+                calf.MoveScript = obj.GetComponent(typeof(CalfMoveScript)) as CalfMoveScript;
+                calf.SetPrefab(obj);
+                calfList.Add(calf);
             }
             secondSpawn = 0;
         }
@@ -85,21 +85,21 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
         this.time = time;
         if (start)
         {
-            foreach (CalfContainer сalf in сalfList)
+            foreach (CalfContainer calf in calfList)
             {
-                сalf.GetMovingScript().Time = time;
-                if ((сalf.TimeStartMoving < time) && (!сalf.isMove) && (сalf.IsAlive))
+                calf.GetMovingScript().Time = time;
+                if ((calf.TimeStartMoving < time) && (!calf.isMove) && (calf.IsAlive))
                 {
-                    сalf.GetPrefab().SetActive(true);
-                    сalf.MoveToFinish();
-                    сalf.TimeStartMoving = time;
+                    calf.GetPrefab().SetActive(true);
+                    calf.MoveToFinish();
+                    calf.TimeStartMoving = time;
                 }
-                if (сalf.TimeDeath + 20 < time && !сalf.IsAlive)
+                if (calf.TimeDeath + 20 < time && !calf.IsAlive)
                 {
-                    сalf.GetPrefab().SetActive(false);
+                    calf.GetPrefab().SetActive(false);
                 }
             }
-            if ((CountAliveсalf() < сalfCount))
+            if ((CountAliveCalf() < calfCount))
             {
                 if (!isSaveState)
                 {
@@ -113,26 +113,26 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
                 }
                 if (this.secondSpawn >= timeSpawn)
                 {
-                    foreach (CalfContainer сalf in сalfList)
+                    foreach (CalfContainer calf in calfList)
                     {
-                        if (!сalf.IsAlive && !сalf.GetPrefab().activeSelf)
+                        if (!calf.IsAlive && !calf.GetPrefab().activeSelf)
                         {
-                            сalf.IsAlive = true;
-                            сalf.HitPoint = 200;
-                            сalf.isMove = false;
-                            сalf.GetPrefab().transform.position = сalf.StartPosition;
+                            calf.IsAlive = true;
+                            calf.HitPoint = 200;
+                            calf.isMove = false;
+                            calf.GetPrefab().transform.position = calf.StartPosition;
                             this.secondSpawn = 0;
-                            сalf.GetMovingScript().RestoreState();
+                            calf.GetMovingScript().RestoreState();
                             break;
                         }
                     }
                 }
             }
-            foreach (CalfContainer сalf in сalfList)
+            foreach (CalfContainer calf in calfList)
             {
-                if (Vector3.Distance(player.transform.position, сalf.GetPrefab().transform.position) < distanceWorked && !сalf.isSeeHunter && сalf.IsAlive)
+                if (Vector3.Distance(player.transform.position, calf.GetPrefab().transform.position) < distanceWorked && !calf.isSeeHunter && calf.IsAlive)
                 {
-                    сalf.GetMovingScript().Run();
+                    calf.GetMovingScript().Run();
                     break;
                 }
             }
@@ -152,12 +152,12 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
         }
     }
 
-    public int CountAliveсalf()
+    public int CountAliveCalf()
     {
         int result = 0;
-        foreach (CalfContainer сalf in сalfList)
+        foreach (CalfContainer calf in calfList)
         {
-            if (сalf.IsAlive)
+            if (calf.IsAlive)
             {
                 result++;
             }
@@ -186,7 +186,7 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
             Analytics.SendMessage(Analytics.MESSAGE_PLAYER_KILL_CALF);
             PlayerPrefs.SetInt(Global.PARAMETER_PLAYER_KILL_CALF, 1);
         }
-        if (CountAliveсalf() == 0)
+        if (CountAliveCalf() == 0)
         {
             Analytics.SendMessageKillAllCalf();
         }
@@ -195,7 +195,7 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
     private void SaveState()
     {
         isSaveState = true;
-        PlayerPrefs.SetInt(Global.PARAMETER_CALF_COUNT_LIVE_CALF + sceneName, CountAliveсalf());
+        PlayerPrefs.SetInt(Global.PARAMETER_CALF_COUNT_LIVE_CALF + sceneName, CountAliveCalf());
         PlayerPrefs.SetInt(Global.PARAMETER_CALF_TIME + sceneName, (int)time);
         PlayerPrefs.SetInt(Global.PARAMETER_CALF_COUNT_SECOND + sceneName, secondSpawn);
         isRestoreState = false;
@@ -210,7 +210,7 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
             int lastSpawnCalf = PlayerPrefs.GetInt(Global.PARAMETER_CALF_COUNT_LIVE_CALF + sceneName);
             int generation = Mathf.FloorToInt((time - lastTime) / timeSpawn);
 
-            if (сalfCount != lastSpawnCalf)
+            if (calfCount != lastSpawnCalf)
             {
                 lastSpawnCalf += generation;
                 long tmpTime = time - lastTime - timeSpawn * generation;
@@ -222,33 +222,33 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
             }
             
 
-            if (сalfList == null)
+            if (calfList == null)
             {
-                сalfList = new List<CalfContainer>();
-                for (int i = 0; i < сalfCount; i++)
+                calfList = new List<CalfContainer>();
+                for (int i = 0; i < calfCount; i++)
                 {
-                    сalf = new CalfContainer(lastSpawnCalf > 0 ? (true) : (false), 0, 0, 15, 90, positionPoint);
-                    obj = Instantiate(сalfPrefab, сalf.StartPosition, Quaternion.identity);
+                    calf = new CalfContainer(lastSpawnCalf > 0 ? (true) : (false), 0, 0, 15, 90, positionPoint);
+                    obj = Instantiate(calfPrefab, calf.StartPosition, Quaternion.identity);
                     (obj.GetComponent(typeof(CalfMoveScript)) as CalfMoveScript).SetSpawnScript(this);
                     (obj.GetComponent(typeof(CalfMoveScript)) as CalfMoveScript).SetPlayer(player);
-                    сalf.MoveScript = obj.GetComponent(typeof(CalfMoveScript)) as CalfMoveScript;
-                    сalf.SetPrefab(obj);
-                    сalfList.Add(сalf);
+                    calf.MoveScript = obj.GetComponent(typeof(CalfMoveScript)) as CalfMoveScript;
+                    calf.SetPrefab(obj);
+                    calfList.Add(calf);
                     lastSpawnCalf--;
                 }
             }
             else
             {
-                int countNewCalf = lastSpawnCalf - CountAliveсalf();
-                foreach (CalfContainer сalf in сalfList)
+                int countNewCalf = lastSpawnCalf - CountAliveCalf();
+                foreach (CalfContainer calf in calfList)
                 {
-                     if (!сalf.IsAlive && countNewCalf > 0 && !сalf.GetPrefab().activeSelf)
+                     if (!calf.IsAlive && countNewCalf > 0 && !calf.GetPrefab().activeSelf)
                     {
-                        сalf.IsAlive = true;
-                        сalf.HitPoint = 200;
-                        сalf.isMove = false;
-                        сalf.GetPrefab().transform.position = сalf.StartPosition;
-                        сalf.GetMovingScript().RestoreState();
+                        calf.IsAlive = true;
+                        calf.HitPoint = 200;
+                        calf.isMove = false;
+                        calf.GetPrefab().transform.position = calf.StartPosition;
+                        calf.GetMovingScript().RestoreState();
                         countNewCalf--;
                     }
                 }
@@ -260,16 +260,16 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
 
     public void Restore()
     {
-        foreach (CalfContainer сalf in сalfList)
+        foreach (CalfContainer calf in calfList)
         {
-            сalf.GetMovingScript().RestoreState();
-            сalf.HitPoint = 200;
-            сalf.GetFinishPosition();
-            сalf.IsAttackPersonage = false;
-            сalf.isSeeHunter = false;
-            if (сalf.IsAlive)
+            calf.GetMovingScript().RestoreState();
+            calf.HitPoint = 200;
+            calf.GetFinishPosition();
+            calf.IsAttackPersonage = false;
+            calf.isSeeHunter = false;
+            if (calf.IsAlive)
             {
-                сalf.MoveToFinish();
+                calf.MoveToFinish();
             }
         }
         moveController.IsDead = false;
@@ -294,17 +294,17 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
 
     public void RunAfterFear(Vector3 position)
     {
-        foreach (CalfContainer сalf in сalfList)
+        foreach (CalfContainer calf in calfList)
         {
-            if (Vector3.Distance(position, сalf.GetPrefab().transform.position) < distanceNearHit && !сalf.isSeeHunter && сalf.IsAlive)
+            if (Vector3.Distance(position, calf.GetPrefab().transform.position) < distanceNearHit && !calf.isSeeHunter && calf.IsAlive)
             {
                 if (UnityEngine.Random.Range(0, 100) > 70)
                 {
-                    Debug.Log("сalf attack " + сalf.HitPoint + " is alive " + сalf.IsAlive);
-                    сalf.IsAttackPersonage = true;
-                    сalf.MoveToFinish(player.transform.position - new Vector3(0f, 3.5f, 0f) + (player.transform.position - new Vector3(0f, 3.5f, 0f) - сalf.GetPrefab().transform.position).normalized * 10);
+                    Debug.Log("calf attack " + calf.HitPoint + " is alive " + calf.IsAlive);
+                    calf.IsAttackPersonage = true;
+                    calf.MoveToFinish(player.transform.position - new Vector3(0f, 3.5f, 0f) + (player.transform.position - new Vector3(0f, 3.5f, 0f) - calf.GetPrefab().transform.position).normalized * 10);
                 }
-                сalf.GetMovingScript().Run();
+                calf.GetMovingScript().Run();
                 break;
             }
         }
