@@ -131,7 +131,7 @@ public class FoxSpawnScript : MonoBehaviour, ISpawnScript
             if (!fox.IsAlive && !fox.GetPrefab().activeSelf)
             {
               fox.IsAlive = true;
-              fox.HitPoint = 100;
+              fox.HitPoint = FoxContainer.maxHitPoint;
               fox.isMove = false;
               fox.GetPrefab().transform.position = fox.StartPosition;
 
@@ -265,7 +265,7 @@ public class FoxSpawnScript : MonoBehaviour, ISpawnScript
           if (fox.IsAlive == false && countNewfox > 0 && !fox.GetPrefab().activeSelf)
           {
             fox.IsAlive = true;
-            fox.HitPoint = 100;
+            fox.HitPoint = FoxContainer.maxHitPoint;
             fox.isMove = false;
             fox.GetPrefab().transform.position = fox.StartPosition;
             fox.GetMovingScript().RestoreState();
@@ -284,7 +284,7 @@ public class FoxSpawnScript : MonoBehaviour, ISpawnScript
     foreach (FoxContainer fox in foxList)
     {
       fox.GetMovingScript().RestoreState();
-      fox.HitPoint = 100;
+      fox.HitPoint = FoxContainer.maxHitPoint;
       fox.GetFinishPosition();
       fox.IsAttackPersonage = false;
       fox.isSeeHunter = false;

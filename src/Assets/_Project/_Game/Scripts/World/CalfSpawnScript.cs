@@ -118,7 +118,7 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
                         if (!calf.IsAlive && !calf.GetPrefab().activeSelf)
                         {
                             calf.IsAlive = true;
-                            calf.HitPoint = 200;
+                            calf.HitPoint = CalfContainer.maxHitPoint;
                             calf.isMove = false;
                             calf.GetPrefab().transform.position = calf.StartPosition;
                             this.secondSpawn = 0;
@@ -245,7 +245,7 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
                      if (!calf.IsAlive && countNewCalf > 0 && !calf.GetPrefab().activeSelf)
                     {
                         calf.IsAlive = true;
-                        calf.HitPoint = 200;
+                        calf.HitPoint = CalfContainer.maxHitPoint;
                         calf.isMove = false;
                         calf.GetPrefab().transform.position = calf.StartPosition;
                         calf.GetMovingScript().RestoreState();
@@ -263,7 +263,7 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
         foreach (CalfContainer calf in calfList)
         {
             calf.GetMovingScript().RestoreState();
-            calf.HitPoint = 200;
+            calf.HitPoint = CalfContainer.maxHitPoint;
             calf.GetFinishPosition();
             calf.IsAttackPersonage = false;
             calf.isSeeHunter = false;
