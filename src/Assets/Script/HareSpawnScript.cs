@@ -241,7 +241,7 @@ public class HareSpawnScript : MonoBehaviour, ISpawnScript
                 hareList = new List<HareContainer>();
                 for (int i = 0; i < hareCount; i++)
                 {
-                    hare = new HareContainer((liveHare > 0 ? true : false), 0, 0, 15, 90, positionPoint);
+                    hare = new HareContainer(liveHare > 0, 0, 0, 15, 90, positionPoint);
                     obj = Instantiate(harePrefab, hare.StartPosition, Quaternion.identity);
                     (obj.GetComponent(typeof(BeastMoveScript)) as BeastMoveScript).SetSpawnScript(this);
                     hare.MoveScript = obj.GetComponent(typeof(BeastMoveScript)) as BeastMoveScript;

@@ -272,7 +272,7 @@ public class BoarSpawnScript : MonoBehaviour, ISpawnScript {
                 boarList = new List<BoarContainer>();
                 for (int i = 0; i < boarCount; i++)
                 {
-                    boar = new BoarContainer(aliceBoarCount > 0 ? true : false, 0, 0, 15, 90, positionPoint, HP);
+                    boar = new BoarContainer(aliceBoarCount > 0, 0, 0, 15, 90, positionPoint, HP);
                     obj = Instantiate(boarPrefab, boar.StartPosition, Quaternion.identity);
                     (obj.GetComponent(typeof(BoarMoveScript)) as BoarMoveScript).SetSpawnScript(this);
                     (obj.GetComponent(typeof(BoarMoveScript)) as BoarMoveScript).SetPlayer(player);

@@ -189,7 +189,7 @@ public class CalfMoveScript : MonoBehaviour, IAnimalMove {
         float x = (_target.x * Mathf.Cos(angle) - _target.z * Mathf.Sin(angle));
         float z = (_target.x * Mathf.Sin(angle) + _target.z * Mathf.Cos(angle));
         Vector3 tmpTarget = new Vector3(x + transform.position.x, target.y, z + transform.position.z);
-        bool flagLeft = Vector3.Angle(transform.forward, vectorDirectionToTarget) >= 180 ? true : false ;
+        bool flagLeft = Vector3.Angle(transform.forward, vectorDirectionToTarget) >= 180;
         Vector3 perp = target - transform.position;
         Vector3 fwd = transform.forward;
         float dir2 = fwd.x * perp.z   - perp.x * fwd.z;

@@ -288,7 +288,7 @@ public class DuckSpawnScript : MonoBehaviour, ISpawnScript {
 		isSaveState = true;
 		PlayerPrefs.SetInt(Global.PARAMETER_DUCK_COUNT_LIVE_BIRD + sceneName, aliveBirdCount);
 		PlayerPrefs.SetInt(Global.PARAMETER_DUCK_TIME + sceneName, (int)time);
-		PlayerPrefs.SetInt(Global.PARAMETER_DUCK_COUNT_SECOND + sceneName, (int)secondSpawn);
+		PlayerPrefs.SetInt(Global.PARAMETER_DUCK_COUNT_SECOND + sceneName, secondSpawn);
 		isRestoreState = false;
 		CountAliveBird();
 	}

@@ -62,7 +62,7 @@ public class FoxSpawnScript : MonoBehaviour, ISpawnScript
       for (int i = 0; i < foxCount; i++)
       {
         fox = new FoxContainer(true, 0, 0, 15, 90, positionPoint);
-        obj = Instantiate(foxPrefab, (fox.StartPosition), Quaternion.identity) as GameObject;
+        obj = Instantiate(foxPrefab, fox.StartPosition, Quaternion.identity);
         (obj.GetComponent(typeof(FoxMoveScript)) as FoxMoveScript).SetSpawnScript(this);
         (obj.GetComponent(typeof(FoxMoveScript)) as FoxMoveScript).SetPlayer(player);
         fox.MoveScript = (obj.GetComponent(typeof(FoxMoveScript)) as FoxMoveScript);
@@ -232,7 +232,7 @@ public class FoxSpawnScript : MonoBehaviour, ISpawnScript
       var count = Mathf.FloorToInt((time - timeSave) / timeSpawn);
       if (foxCount != countLive)
       {
-        countLive = countLive + (int)count;
+        countLive = countLive + count;
         var deltaTime = time - timeSave - timeSpawn * count;
         if (secondSpawn + deltaTime > timeSpawn)
         {
@@ -246,8 +246,8 @@ public class FoxSpawnScript : MonoBehaviour, ISpawnScript
         foxList = new List<FoxContainer>();
         for (int i = 0; i < foxCount; i++)
         {
-          fox = new FoxContainer(countLive > 0 ? true : false, 0, 0, 15, 90, positionPoint);
-          obj = Instantiate(foxPrefab, fox.StartPosition, Quaternion.identity) as GameObject;
+          fox = new FoxContainer(countLive > 0, 0, 0, 15, 90, positionPoint);
+          obj = Instantiate(foxPrefab, fox.StartPosition, Quaternion.identity);
           (obj.GetComponent(typeof(FoxMoveScript)) as FoxMoveScript).SetSpawnScript(this);
           (obj.GetComponent(typeof(FoxMoveScript)) as FoxMoveScript).SetPlayer(player);
           fox.MoveScript = (obj.GetComponent(typeof(FoxMoveScript)) as FoxMoveScript);
@@ -262,7 +262,7 @@ public class FoxSpawnScript : MonoBehaviour, ISpawnScript
         int countNewfox = countLive - CountAlivefox();
         foreach (FoxContainer fox in foxList)
         {
-          if (fox.IsAlive == false && countNewfox > 0 && !fox.GetPrefab().activeSelf)
+          if (!fox.IsAlive && countNewfox > 0 && !fox.GetPrefab().activeSelf)
           {
             fox.IsAlive = true;
             fox.HitPoint = FoxContainer.maxHitPoint;

@@ -163,7 +163,7 @@ public class ShotController : MonoBehaviour, FireController.OnFireCallbackListen
                         hit.transform.SendMessage("KillBirdWithForce", parameters);
 
                         if ((hit.transform.GetComponent(typeof(IAnimalMove)) as IAnimalMove).getEnergy() < 2) {
-                            GameObject clone = (GameObject)Instantiate(score, hit.transform.position, new Quaternion());
+                            GameObject clone = Instantiate(score, hit.transform.position, new Quaternion());
                             (clone.transform.GetComponent(typeof(LookAtPersonage)) as LookAtPersonage).setGameObject(player);
                             (clone.transform.GetComponent(typeof(MoveScore)) as MoveScore).OnStart();
                             (clone.transform.GetComponent(typeof(MoveScore)) as MoveScore).SetCountScore(Expirience.experience[(hit.transform.GetComponent(typeof(IAnimalMove)) as IAnimalMove).getName()]);
@@ -187,7 +187,7 @@ public class ShotController : MonoBehaviour, FireController.OnFireCallbackListen
             GameObject RealObject = bullet;
             Quaternion dirPrefab = new Quaternion();
             dirPrefab.eulerAngles = new Vector3(0, 180, 0) + player.transform.rotation.eulerAngles;
-            GameObject shotObject = (GameObject)Instantiate(RealObject, weaponController.transform.GetChild(0).transform.GetChild(0).transform.GetChild(2).transform.position, dirPrefab, null);
+            GameObject shotObject = Instantiate(RealObject, weaponController.transform.GetChild(0).transform.GetChild(0).transform.GetChild(2).transform.position, dirPrefab, null);
             Destroy(shotObject, 5f);
             Debug.Log("degree" + player.transform.rotation.eulerAngles.y);
         }
@@ -205,7 +205,7 @@ public class ShotController : MonoBehaviour, FireController.OnFireCallbackListen
                 GameObject RealObject = bullet;
                 Quaternion dirPrefab = new Quaternion();
                 dirPrefab.eulerAngles = new Vector3(0, 180, 0) + player.transform.rotation.eulerAngles;
-                GameObject shotObject = (GameObject)Instantiate(RealObject, weaponController.transform.position + new Vector3(1 * Mathf.Sin(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0.6f * Mathf.Sin(-player.transform.GetChild(0).transform.rotation.eulerAngles.x  * Mathf.PI/180) -2, 1 * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180)), dirPrefab, null);
+                GameObject shotObject = Instantiate(RealObject, weaponController.transform.position + new Vector3(1 * Mathf.Sin(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0.6f * Mathf.Sin(-player.transform.GetChild(0).transform.rotation.eulerAngles.x  * Mathf.PI/180) -2, 1 * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180)), dirPrefab, null);
                 Destroy(shotObject, 5f);
                 break;
             }
@@ -215,7 +215,7 @@ public class ShotController : MonoBehaviour, FireController.OnFireCallbackListen
                 GameObject RealObject = bullet;
                 Quaternion dirPrefab = new Quaternion();
                 dirPrefab.eulerAngles = new Vector3(0, 180, 0) + player.transform.rotation.eulerAngles;
-                GameObject shotObject = (GameObject)Instantiate(RealObject, weaponController.transform.position + new Vector3(1 * Mathf.Sin(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0.6f * Mathf.Sin(-player.transform.GetChild(0).transform.rotation.eulerAngles.x  * Mathf.PI/180) -2, 1 * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180)), dirPrefab, null);
+                GameObject shotObject = Instantiate(RealObject, weaponController.transform.position + new Vector3(1 * Mathf.Sin(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0.6f * Mathf.Sin(-player.transform.GetChild(0).transform.rotation.eulerAngles.x  * Mathf.PI/180) -2, 1 * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180)), dirPrefab, null);
                 Destroy(shotObject, 5f);
                 break;
             }
@@ -225,7 +225,7 @@ public class ShotController : MonoBehaviour, FireController.OnFireCallbackListen
                 GameObject RealObject = bullet;
                 Quaternion dirPrefab = new Quaternion();
                 dirPrefab.eulerAngles = new Vector3(0, 180, 0) + player.transform.rotation.eulerAngles;
-                GameObject shotObject = (GameObject)Instantiate(RealObject, weaponController.transform.position + new Vector3(1 * Mathf.Sin(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0.6f * Mathf.Sin(-player.transform.GetChild(0).transform.rotation.eulerAngles.x  * Mathf.PI/180) -2, 1 * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180)), dirPrefab, null);
+                GameObject shotObject = Instantiate(RealObject, weaponController.transform.position + new Vector3(1 * Mathf.Sin(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0.6f * Mathf.Sin(-player.transform.GetChild(0).transform.rotation.eulerAngles.x  * Mathf.PI/180) -2, 1 * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180)), dirPrefab, null);
                 Destroy(shotObject, 5f);
                 break;
             }

@@ -176,7 +176,7 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
 			bird = new GooseContainer();
 			bird.StartPosition = new Vector3(startPosX, startPosY, startPosZ);
             bird.FinishPosition = transform.position + new Vector3(0, 10, -5);
-            b = (GameObject)Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
+            b = Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
             (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).SetSpawnScript(this);
             (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).setName("goose");
             bird.Prefab = b;
@@ -199,7 +199,7 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
 			bird = new GooseContainer();
 			bird.StartPosition = new Vector3(startPosX, startPosY, startPosZ);
             bird.FinishPosition = transform.position + new Vector3(0, 10, -5);
-            b = (GameObject)Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
+            b = Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
             (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).SetSpawnScript(this);
             (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).setName("goose");
             bird.Prefab = b; 
@@ -222,7 +222,7 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
 			bird = new GooseContainer();
 			bird.StartPosition = new Vector3(startPosX, startPosY, startPosZ);
             bird.FinishPosition = transform.position + new Vector3(0, 10, -5);
-            b = (GameObject)Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
+            b = Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
             (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).SetSpawnScript(this);
             (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).setName("goose");
             bird.Prefab = b;
@@ -245,7 +245,7 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
 			bird = new GooseContainer();
 			bird.StartPosition = new Vector3(startPosX, startPosY, startPosZ);
             bird.FinishPosition = transform.position + new Vector3(0, 10, -5);
-            b = (GameObject)Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
+            b = Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
             (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).SetSpawnScript(this);
             (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).setName("goose");
             bird.Prefab = b; 
@@ -291,7 +291,7 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
 			bird = new GooseContainer();
 			bird.StartPosition = headBird.StartPosition + posBird;
 			bird.FinishPosition = headBird.FinishPosition;
-            b = (GameObject)Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
+            b = Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
             (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).SetSpawnScript(this);
             (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).setName("goose");
             bird.Prefab = b; 
@@ -313,7 +313,7 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
 			bird = new GooseContainer();
 			bird.StartPosition = headBird.StartPosition + posBird;
 			bird.FinishPosition = headBird.FinishPosition;
-			b = (GameObject)Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
+			b = Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
             (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).SetSpawnScript(this);
             (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).setName("goose");
             bird.Prefab = b; 
@@ -346,7 +346,7 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
 		bird = new GooseContainer();
 		bird.StartPosition = headBird.StartPosition + posBird;
 		bird.FinishPosition = headBird.FinishPosition;
-		b = (GameObject)Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
+		b = Instantiate(birdPrefab, bird.StartPosition, Quaternion.identity);
         (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).SetSpawnScript(this);
         (b.GetComponent(typeof(BirdFlyingScript)) as BirdFlyingScript).setName("goose");
         bird.Prefab = b; 

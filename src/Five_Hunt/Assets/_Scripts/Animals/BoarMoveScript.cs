@@ -157,7 +157,7 @@ public class BoarMoveScript : MonoBehaviour,IAnimalMove
         float z = _target.x * Mathf.Sin(angle) + _target.z * Mathf.Cos(angle);
         Vector3 tmpTarget = new Vector3(x + transform.position.x, target.y, z + transform.position.z);
 
-        bool flagLeft = Vector3.Angle(transform.forward, vectorDirectionToTarget) >= 180 ? true : false;
+        bool flagLeft = Vector3.Angle(transform.forward, vectorDirectionToTarget) >= 180;
 
         Vector3 a = target - transform.position;
         Vector3 b = transform.forward;

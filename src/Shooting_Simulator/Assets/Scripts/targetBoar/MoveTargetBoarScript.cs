@@ -62,7 +62,7 @@ public class MoveTargetBoarScript : MonoBehaviour, ITarget, IAnimalMove
         {
             if (!paused)
             {
-                transform.GetComponent<Rigidbody>().AddForce(-transform.forward * (float)UnityEngine.Random.Range(100, 150) * UnityEngine.Time.deltaTime);
+                transform.GetComponent<Rigidbody>().AddForce(-transform.forward * UnityEngine.Random.Range(100, 150) * UnityEngine.Time.deltaTime);
 
                 distanceToTarget = Vector3.Distance(transform.position, target);
             }

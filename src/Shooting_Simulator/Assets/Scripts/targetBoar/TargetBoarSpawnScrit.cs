@@ -75,7 +75,7 @@ public class TargetBoarSpawnScrit : MonoBehaviour
                 current.GetMovingScript().Time = time;
                 if (current.TimeStartMoving < time && !current.IsMove && !current.IsDead)
                 {
-                    (current.GetPrefab() as GameObject).SetActive(true);
+                    current.GetPrefab().SetActive(true);
                     current.MoveToFinish();
                     current.TimeStartMoving = time;
                 }

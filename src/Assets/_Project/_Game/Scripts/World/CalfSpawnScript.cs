@@ -227,7 +227,7 @@ public class CalfSpawnScript : MonoBehaviour, ISpawnScript
                 calfList = new List<CalfContainer>();
                 for (int i = 0; i < calfCount; i++)
                 {
-                    calf = new CalfContainer(lastSpawnCalf > 0 ? (true) : (false), 0, 0, 15, 90, positionPoint);
+                    calf = new CalfContainer(lastSpawnCalf > 0, 0, 0, 15, 90, positionPoint);
                     obj = Instantiate(calfPrefab, calf.StartPosition, Quaternion.identity);
                     (obj.GetComponent(typeof(CalfMoveScript)) as CalfMoveScript).SetSpawnScript(this);
                     (obj.GetComponent(typeof(CalfMoveScript)) as CalfMoveScript).SetPlayer(player);

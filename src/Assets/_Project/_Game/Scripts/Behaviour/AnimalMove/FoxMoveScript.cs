@@ -131,7 +131,7 @@ public class FoxMoveScript : MonoBehaviour, IAnimalMove
         float z = _target.x * Mathf.Sin(angle) + _target.z * Mathf.Cos(angle);
         Vector3 tmpTarget = new Vector3(x + transform.position.x, target.y, z + transform.position.z);
 
-        bool flagLeft = Vector3.Angle(this.transform.forward, vectorDirectionToTarget) >= 180 ? (true) : (false);
+        bool flagLeft = Vector3.Angle(this.transform.forward, vectorDirectionToTarget) >= 180;
 
         Vector3 diff = target - this.transform.position;//target in local space
         Vector3 normForward = this.transform.forward;
