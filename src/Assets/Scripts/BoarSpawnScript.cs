@@ -250,19 +250,19 @@ public class BoarSpawnScript : MonoBehaviour, ISpawnScript {
             isRestoreState = true;
 
             int timeBreak = PlayerPrefs.GetInt(Global.PARAMETER_BOAR_TIME + sceneName);
-            int aliceBoarCount = PlayerPrefs.GetInt(Global.PARAMETER_BOAR_COUNT_LIVE_BOAR + sceneName);
+            int aliveBoarCount = PlayerPrefs.GetInt(Global.PARAMETER_BOAR_COUNT_LIVE_BOAR + sceneName);
             
             int countSpawnSecond = Mathf.FloorToInt((time - timeBreak) / timeSpawn);
 
-            if(boarCount != aliceBoarCount)
+            if(boarCount != aliveBoarCount)
             {
-                aliceBoarCount += countSpawnSecond;
+                aliveBoarCount += countSpawnSecond;
 
                 long sec = time - timeBreak - timeSpawn * countSpawnSecond;
 
                 if (secondSpawn + sec > timeSpawn)
                 {
-                    aliceBoarCount++;
+                    aliveBoarCount++;
                     secondSpawn = (int)(secondSpawn + sec - timeSpawn);
                 }
             }
@@ -272,18 +272,18 @@ public class BoarSpawnScript : MonoBehaviour, ISpawnScript {
                 boarList = new List<BoarContainer>();
                 for (int i = 0; i < boarCount; i++)
                 {
-                    boar = new BoarContainer(aliceBoarCount > 0, 0, 0, 15, 90, positionPoint, HP);
+                    boar = new BoarContainer(aliveBoarCount > 0, 0, 0, 15, 90, positionPoint, HP);
                     obj = Instantiate(boarPrefab, boar.StartPosition, Quaternion.identity);
                     (obj.GetComponent(typeof(BoarMoveScript)) as BoarMoveScript).SetSpawnScript(this);
                     (obj.GetComponent(typeof(BoarMoveScript)) as BoarMoveScript).SetPlayer(player);
                     boar.MoveScript = obj.GetComponent(typeof(BoarMoveScript)) as BoarMoveScript;
                     boar.SetPrefab(obj);
                     boarList.Add(boar);
-                    aliceBoarCount--;
+                    aliveBoarCount--;
                 }
             } else
             {
-                int countBoarRevive = aliceBoarCount - CountAliveBoar();
+                int countBoarRevive = aliveBoarCount - CountAliveBoar();
                 foreach (BoarContainer boar in boarList)
                 {
                     if (!boar.IsAlive && countBoarRevive > 0 && !boar.GetPrefab().activeSelf)
