@@ -178,16 +178,14 @@ public class ShotController : MonoBehaviour, FireController.OnFireCallbackListen
     }
 
     public Vector3 getFinalDirection(Vector3 direction, int length, float angle) {
-        Vector3 finalDirection = (Quaternion.Euler((angle) * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0, (angle) * Mathf.Sin((player.transform.rotation.eulerAngles.y - 180) * Mathf.PI/180)) * (new Vector3(direction.x, direction.y, direction.z)) * length);
-        return finalDirection;
+        return (Quaternion.Euler((angle) * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0, (angle) * Mathf.Sin((player.transform.rotation.eulerAngles.y - 180) * Mathf.PI/180)) * direction * length);
     }
 
     public void CatrigeCase() {
         if (PlayerPrefs.GetString(Global.WEAPON_NAME, "weapon_16").Equals("Gun")) {
-            GameObject RealObject = bullet;
             Quaternion dirPrefab = new Quaternion();
             dirPrefab.eulerAngles = new Vector3(0, 180, 0) + player.transform.rotation.eulerAngles;
-            GameObject shotObject = Instantiate(RealObject, weaponController.transform.GetChild(0).transform.GetChild(0).transform.GetChild(2).transform.position, dirPrefab, null);
+            GameObject shotObject = Instantiate(bullet, weaponController.transform.GetChild(0).transform.GetChild(0).transform.GetChild(2).transform.position, dirPrefab, null);
             Destroy(shotObject, 5f);
             Debug.Log("degree" + player.transform.rotation.eulerAngles.y);
         }
@@ -202,30 +200,27 @@ public class ShotController : MonoBehaviour, FireController.OnFireCallbackListen
             case "weapon_16":
             {
                 Debug.Log("weapon_16");
-                GameObject RealObject = bullet;
                 Quaternion dirPrefab = new Quaternion();
                 dirPrefab.eulerAngles = new Vector3(0, 180, 0) + player.transform.rotation.eulerAngles;
-                GameObject shotObject = Instantiate(RealObject, weaponController.transform.position + new Vector3(1 * Mathf.Sin(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0.6f * Mathf.Sin(-player.transform.GetChild(0).transform.rotation.eulerAngles.x  * Mathf.PI/180) -2, 1 * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180)), dirPrefab, null);
+                GameObject shotObject = Instantiate(bullet, weaponController.transform.position + new Vector3(1 * Mathf.Sin(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0.6f * Mathf.Sin(-player.transform.GetChild(0).transform.rotation.eulerAngles.x  * Mathf.PI/180) -2, 1 * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180)), dirPrefab, null);
                 Destroy(shotObject, 5f);
                 break;
             }
             case "winchester_12_horisontal":
             {
                 Debug.Log("winchester_12_horisontal");
-                GameObject RealObject = bullet;
                 Quaternion dirPrefab = new Quaternion();
                 dirPrefab.eulerAngles = new Vector3(0, 180, 0) + player.transform.rotation.eulerAngles;
-                GameObject shotObject = Instantiate(RealObject, weaponController.transform.position + new Vector3(1 * Mathf.Sin(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0.6f * Mathf.Sin(-player.transform.GetChild(0).transform.rotation.eulerAngles.x  * Mathf.PI/180) -2, 1 * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180)), dirPrefab, null);
+                GameObject shotObject = Instantiate(bullet, weaponController.transform.position + new Vector3(1 * Mathf.Sin(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0.6f * Mathf.Sin(-player.transform.GetChild(0).transform.rotation.eulerAngles.x  * Mathf.PI/180) -2, 1 * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180)), dirPrefab, null);
                 Destroy(shotObject, 5f);
                 break;
             }
             case "winchester_12_vertical":
             {
                 Debug.Log("winchester_12_vertical");
-                GameObject RealObject = bullet;
                 Quaternion dirPrefab = new Quaternion();
                 dirPrefab.eulerAngles = new Vector3(0, 180, 0) + player.transform.rotation.eulerAngles;
-                GameObject shotObject = Instantiate(RealObject, weaponController.transform.position + new Vector3(1 * Mathf.Sin(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0.6f * Mathf.Sin(-player.transform.GetChild(0).transform.rotation.eulerAngles.x  * Mathf.PI/180) -2, 1 * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180)), dirPrefab, null);
+                GameObject shotObject = Instantiate(bullet, weaponController.transform.position + new Vector3(1 * Mathf.Sin(player.transform.rotation.eulerAngles.y * Mathf.PI/180), 0.6f * Mathf.Sin(-player.transform.GetChild(0).transform.rotation.eulerAngles.x  * Mathf.PI/180) -2, 1 * Mathf.Cos(player.transform.rotation.eulerAngles.y * Mathf.PI/180)), dirPrefab, null);
                 Destroy(shotObject, 5f);
                 break;
             }

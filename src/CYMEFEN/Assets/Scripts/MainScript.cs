@@ -117,9 +117,7 @@ public class MainScript : MonoBehaviour
 
     private void SetVolume()
     {
-        float volume = AudioListener.volume;
-        volume = PlayerPrefs.GetFloat(Global.PARAMETER_VOLUME);
-        AudioListener.volume = volume;
+        AudioListener.volume = PlayerPrefs.GetFloat(Global.PARAMETER_VOLUME);
     }
 
     public void OnClickStart()
@@ -167,7 +165,7 @@ public class MainScript : MonoBehaviour
     public void Exit()
     {
         PlayerPrefs.SetString(Global.SCENE_TARGET_NAME, "Home");
-        AsyncOperation async = SceneManager.LoadSceneAsync("Loading");
+        SceneManager.LoadSceneAsync("Loading");
     }
 
     public void Settings()
