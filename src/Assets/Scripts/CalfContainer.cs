@@ -85,8 +85,6 @@ public class CalfContainer : IBeastContainer, IAnimalContainer
         return moveScript;
     }
 
-    // Getters and Setters for startPosition, finishPosition, timeStartMoving, timeDeath, timeWaitMoving, and timeSpawn.
-
     public Vector3 StartPosition
     {
         get
@@ -202,8 +200,6 @@ public class CalfContainer : IBeastContainer, IAnimalContainer
         }
     }
 
-    // Functions for moving to target positions.
-
     public void MoveToFinish()
     {
         moveScript.SendMessage("AbortFlyToTarget");
@@ -233,8 +229,6 @@ public class CalfContainer : IBeastContainer, IAnimalContainer
         } while (finishPosition == startPosition);
     }
 
-    // Function to update positions after moving to finish.
-
     public void MovingFinish(long time)
     {
         isSeeHunter = false;
@@ -243,8 +237,6 @@ public class CalfContainer : IBeastContainer, IAnimalContainer
         isMove = false;
         timeStartMoving = time;
     }
-
-    // Function to handle beast death.
 
     public void Death(long time, int energy)
     {
