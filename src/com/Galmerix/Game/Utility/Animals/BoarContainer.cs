@@ -23,8 +23,8 @@ public class BoarContainer: IBeastContainer, IAnimalContainer
 
     private bool isAlive;
 
-    private Int64 timeStartMoving;
-    private Int64 timeDeath;
+    private long timeStartMoving;
+    private long timeDeath;
 
     private int timeWaitMoving;
     private int timeSpawn;
@@ -49,7 +49,7 @@ public class BoarContainer: IBeastContainer, IAnimalContainer
 
     public int hitPoint;
 
-    public BoarContainer(bool isAlive, Int64 timeStartMoving, Int64 timeDeath, int timeWaitMoving, int timeSpawn, ArrayList point, int HP)
+    public BoarContainer(bool isAlive, long timeStartMoving, long timeDeath, int timeWaitMoving, int timeSpawn, ArrayList point, int HP)
     {
         Debug.Log("Boar alive  " + isAlive);
         this.isAlive = isAlive;
@@ -58,7 +58,6 @@ public class BoarContainer: IBeastContainer, IAnimalContainer
         this.timeWaitMoving = timeWaitMoving;
         this.timeSpawn = timeSpawn;
 
-        position = new ArrayList();
         position = point;
         GetStartPosition();
         GetFinishPosition();
@@ -109,13 +108,13 @@ public class BoarContainer: IBeastContainer, IAnimalContainer
         }
     }
 
-    public Int64 TimeStartMoving
+    public long TimeStartMoving
     {
         get { return timeStartMoving; }
         set { timeStartMoving = value; }
     }
 
-    public Int64 TimeDeath
+    public long TimeDeath
     {
         get { return timeDeath; }
         set { timeDeath = value; }
@@ -183,7 +182,7 @@ public class BoarContainer: IBeastContainer, IAnimalContainer
         while (finishPosition == startPosition);
     }
 
-    public void MovingFinish(Int64 time)
+    public void MovingFinish(long time)
     {
         isSeeHunter = false;
         startPosition = finishPosition;
@@ -193,7 +192,7 @@ public class BoarContainer: IBeastContainer, IAnimalContainer
         timeStartMoving = time;
     }
 
-    public void Death(Int64 time, int energy)
+    public void Death(long time, int energy)
     {
 
         HitPoint -= energy;
@@ -208,7 +207,7 @@ public class BoarContainer: IBeastContainer, IAnimalContainer
         }
     }
 
-    public void Death(Int64 time)
+    public void Death(long time)
     {
     }
 }
