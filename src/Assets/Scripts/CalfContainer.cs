@@ -59,8 +59,6 @@ public class CalfContainer : IBeastContainer, IAnimalContainer
         this.timeWaitMoving = timeWaitMoving;
         this.timeSpawn = timeSpawn;
 
-        position = new ArrayList();
-
         position = point;
         GetStartPosition();
         GetFinishPosition();

@@ -131,8 +131,7 @@ public class DuckSpawnScript : MonoBehaviour, ISpawnScript {
 
 	private int GetAliveBirdCount()
 	{
-		int count = aliveBirdCount;
-		return count;
+		return aliveBirdCount;
 	}
 
 	public void StartFly(long time)

@@ -32,7 +32,6 @@ public class HareContainer : IBeastContainer, IAnimalContainer
     this.timeWaitMoving = timeWaitMoving;
     this.timeSpawn = timeSpawn;
 
-    position = new ArrayList();
     position = point;
     this.GetStartPosition();
     this.GetFinishPosition();
@@ -213,8 +212,7 @@ public class HareContainer : IBeastContainer, IAnimalContainer
 
   private void GetStartPosition()
   {
-    Vector3 startPosition = (Vector3)this.position[UnityEngine.Random.Range(0, this.position.Count)];
-    this.startPosition = startPosition;
+    this.startPosition = (Vector3)this.position[UnityEngine.Random.Range(0, this.position.Count)];
   }
 
   private void GetFinishPosition()

@@ -159,8 +159,7 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
 
 	private int GetAliveBirdCount()
 	{
-		var result = aliveBirdCount;
-		return result;
+		return aliveBirdCount;
 	}
 
 	private IEnumerator AddBirdLeft()

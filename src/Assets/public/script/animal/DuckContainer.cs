@@ -166,10 +166,7 @@ public class DuckContainer:IBirdContainer,IAnimalContainer
 
     public void SwimToTarget()
     {
-        
-        Vector3 positionScoring = new Vector3(PositionStartWater.x, PositionStartWater.y, PositionStartWater.z);
-
-        prefab.transform.position = positionScoring;
+        prefab.transform.position = PositionStartWater;
         moveScript.SendMessage("SwimToTarget", PositionEndWater);
     }
 

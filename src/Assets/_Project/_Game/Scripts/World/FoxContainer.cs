@@ -73,7 +73,6 @@ public class FoxContainer : IBeastContainer, IAnimalContainer
         this.timeDeath = timeDeath;
         this.timeWaitMoving = timeWaitMoving;
         this.timeSpawn = timeSpawn;
-        this.position = new System.Collections.ArrayList();
         this.position = point;
         GetStartPosition();
         GetFinishPosition();
