@@ -45,7 +45,7 @@ public class LoadingScenes : MonoBehaviour {
         if (Application.CanStreamedLevelBeLoaded(sceneName)){
             Analytics.SendMessage(Analytics.MESSAGE_VOLUME + PlayerPrefs.GetFloat(Global.PARAMETER_VOLUME, 0f));
             Debug.Log("volume -- " + Analytics.MESSAGE_VOLUME + (int)(PlayerPrefs.GetFloat(Global.PARAMETER_VOLUME, 0f) * 10));
-            Analytics.SendMessage(Analytics.GUN_NAME + "_" + PlayerPrefs.GetString("weapon_name"));
+            Analytics.SendMessage(Analytics.GUN_NAME + "_" + PlayerPrefs.GetString(Global.WEAPON_NAME));
             operation = SceneManager.LoadSceneAsync(sceneName);
         }
         else
