@@ -37,8 +37,8 @@ public class VirtualJoystick : MonoBehaviour, IDragHandler, IPointerUpHandler, I
             touchPos.x = (touchPos.x / backgroundImg.rectTransform.sizeDelta.x);
             touchPos.y = (touchPos.y / backgroundImg.rectTransform.sizeDelta.y);
 
-            float x = (touchPos.x == 1) ? touchPos.x * 2 : touchPos.x * 2;
-            float z = (touchPos.y == 1) ? touchPos.y * 2 : touchPos.y * 2;
+            float x = touchPos.x * 2;
+            float z = touchPos.y * 2;
 
             inputDirection = new Vector3(x, 0, z);
             inputDirection = (inputDirection.magnitude > 1.0f) ? inputDirection.normalized : inputDirection;
