@@ -74,7 +74,7 @@ public class MoveTargetBoarScript : MonoBehaviour, ITarget, IAnimalMove
 
     public void KillBirdWithForce(object[] args)
     {
-        int scopeStatus = (int)args[1];
+        int energy = (int)args[1];
         Vector3 vector = ((Vector3)args[0]) / 50.0f;
 
         if (!PlayerPrefs.HasKey(Global.PARAMETER_PLAYER_KILL_TARGET_BOAR))
