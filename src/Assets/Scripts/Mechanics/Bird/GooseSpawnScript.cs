@@ -500,11 +500,11 @@ public class GooseSpawnScript : MonoBehaviour, ISpawnScript
 			int lastTime = PlayerPrefs.GetInt(Global.PARAMETER_GOOSE_TIME + sceneName);
 			timeSpawn = 120;
 			int lastCount = PlayerPrefs.GetInt(Global.PARAMETER_GOOSE_COUNT_LIVE_BIRD + sceneName);
-			int onlyBirdSpawnTime = Mathf.FloorToInt((time - lastTime) / timeSpawn);
+			int countRestoreBird = Mathf.FloorToInt((time - lastTime) / timeSpawn);
 			if (birdCount >= lastCount)
 			{
-				lastCount = lastCount + onlyBirdSpawnTime;
-				int remain = (int)(time - lastTime) - (timeSpawn * onlyBirdSpawnTime);
+				lastCount = lastCount + countRestoreBird;
+				int remain = (int)(time - lastTime) - (timeSpawn * countRestoreBird);
 				if (secondSpawn + remain > timeSpawn)
 				{
 					lastCount++;
