@@ -114,11 +114,11 @@ public class PopUpScalable : MonoBehaviour {
 		bot.rectTransform.sizeDelta = new Vector2 (popupWidth, popupHeight);
 	}
 
-	public void Rescale (bool obj1, bool obj2, bool obj3) {
-		if ((obj1 && obj2) || (obj1 && obj3) || (obj2 && obj3)) {
-			RescaleTwo(obj1? top : center, obj3? bot : center);
+	public void Rescale (bool showTop, bool showCenter, bool showBot) {
+		if ((showTop && showCenter) || (showTop && showBot) || (showCenter && showBot)) {
+			RescaleTwo(showTop? top : center, showBot? bot : center);
 		} else {
-			RescaleOne (obj1 ? top : (obj2? center : bot));
+			RescaleOne (showTop ? top : (showCenter? center : bot));
 		}
 	}
 

@@ -13,13 +13,13 @@ public class PopupClick : MonoBehaviour {
 	public PopUpScalable script;
     public CheckMarkClick scriptResult;
 
-	private bool isVote,isActivate1 = true, isActivate2 = true, isActivate3 = true;
+	private bool isVote,isActivateTop = true, isActivateCenter = true, isActivateBot = true;
 
 	public void Resume () {
 		isVote = false;
-		isActivate1 = true;
-		isActivate2 = true;
-		isActivate3 = true;
+		isActivateTop = true;
+		isActivateCenter = true;
+		isActivateBot = true;
 		imgTop.gameObject.SetActive (true);
 		imgCenter.gameObject.SetActive (true);
 		imgBot.gameObject.SetActive (true);
@@ -29,18 +29,18 @@ public class PopupClick : MonoBehaviour {
 
 	public void OnClick () {
 
-		if (isActivate1) {
-			isActivate1 = false;
+		if (isActivateTop) {
+			isActivateTop = false;
 			imgTop.gameObject.SetActive(false);
-			script.Rescale (isActivate1, isActivate2, isActivate3);
+			script.Rescale (isActivateTop, isActivateCenter, isActivateBot);
 			Vote ();
-		} else if (isActivate2) {
-			isActivate2 = false;
+		} else if (isActivateCenter) {
+			isActivateCenter = false;
 			imgCenter.gameObject.SetActive(false);
-			script.Rescale (isActivate1, isActivate2, isActivate3);
+			script.Rescale (isActivateTop, isActivateCenter, isActivateBot);
 			Vote();
-		} else if (isActivate3) {
-			isActivate3 = false;
+		} else if (isActivateBot) {
+			isActivateBot = false;
 			imgBot.gameObject.SetActive(false);
 			Vote();
 		}
@@ -50,39 +50,39 @@ public class PopupClick : MonoBehaviour {
 	}
 
 	public void ClickTop () {
-		isActivate3 = false;
-		isActivate1 = false;
+		isActivateBot = false;
+		isActivateTop = false;
 		imgTop.gameObject.SetActive(false);
-		script.Rescale (isActivate1, isActivate2, isActivate3);
-		if (!isActivate3 && !isActivate2) {
+		script.Rescale (isActivateTop, isActivateCenter, isActivateBot);
+		if (!isActivateBot && !isActivateCenter) {
 			Vote ();
 		}
 	}
 
 	public void ClickCenter () {
-		isActivate3 = false;
-		isActivate2 = false;
+		isActivateBot = false;
+		isActivateCenter = false;
 		imgCenter.gameObject.SetActive(false);
-		script.Rescale (isActivate1, isActivate2, isActivate3);
-		if (!isActivate1 && !isActivate3) {
+		script.Rescale (isActivateTop, isActivateCenter, isActivateBot);
+		if (!isActivateTop && !isActivateBot) {
 			Vote ();
 		}
 	}
 
 	public void ClickBot () {
-		isActivate3 = false;
+		isActivateBot = false;
 		imgBot.gameObject.SetActive(false);
-		script.Rescale (isActivate1, isActivate2, isActivate3);
-		if (!isActivate1 && !isActivate2) {
+		script.Rescale (isActivateTop, isActivateCenter, isActivateBot);
+		if (!isActivateTop && !isActivateCenter) {
 			Vote ();
 		}
 	}
 
 	public void Vote() {
-		isActivate3 = false;
+		isActivateBot = false;
 		imgBot.gameObject.SetActive(false);
-		script.Rescale (isActivate1, isActivate2, isActivate3);
-		if (!isActivate1 && !isActivate2 && !isActivate3) {
+		script.Rescale (isActivateTop, isActivateCenter, isActivateBot);
+		if (!isActivateTop && !isActivateCenter && !isActivateBot) {
 			popup.gameObject.SetActive (false);
 			main.gameObject.SetActive (true);
 		}
