@@ -45,11 +45,7 @@ public class MoveTargetBoarScript : MonoBehaviour, ITarget, IAnimalMove
         transform.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
         dead = false;
 
-        Vector3 vectorDirectionToTarget = (target - transform.position).normalized;
-
         float distanceToTarget = Vector3.Distance(transform.position, target);
-
-        vectorDirectionToTarget = (target - transform.position).normalized;
 
         transform.GetComponent<BoxCollider>().isTrigger = true;
 
