@@ -141,8 +141,7 @@ public class DuckFlyingScript : MonoBehaviour, IAnimalMove
           GetComponent<Rigidbody>().velocity = Vector3.zero;
           GetComponent<Rigidbody>().drag = 0.5f;
           anim.applyRootMotion = false;
-          float increaseSpeed = Random.Range(2f, 2.5f);
-          anim.speed = increaseSpeed;
+          anim.speed = Random.Range(2f, 2.5f);
           float t = 0;
           Vector3 vectorDirectionToTarget = (target - transform.position).normalized;
           Quaternion finalRotation = Quaternion.identity;
@@ -207,8 +206,7 @@ public class DuckFlyingScript : MonoBehaviour, IAnimalMove
         GetComponent<Rigidbody>().velocity = Vector3.zero;
         GetComponent<Rigidbody>().drag = 0.5f;
         anim.applyRootMotion = false;
-        float increaseSpeed = Random.Range(1.5f, 2f);
-        anim.speed = increaseSpeed;
+        anim.speed = Random.Range(1.5f, 2f);
         float t = 0;
         Vector3 vectorDirectionToTarget = (target - transform.position).normalized;
         Quaternion finalRotation = Quaternion.identity;
@@ -267,8 +265,7 @@ public class DuckFlyingScript : MonoBehaviour, IAnimalMove
         GetComponent<Rigidbody>().velocity = Vector3.zero;
         GetComponent<Rigidbody>().drag = 0.5f;
         anim.applyRootMotion = false;
-        float increaseSpeed = Random.Range(2f, 2.5f);
-        anim.speed = increaseSpeed;
+        anim.speed = Random.Range(2f, 2.5f);
         float t = 0;
         Vector3 vectorDirectionToTarget = (target - transform.position).normalized;
         Quaternion finalRotation = Quaternion.identity;
@@ -483,13 +480,13 @@ public class DuckFlyingScript : MonoBehaviour, IAnimalMove
         isAttackPersonage = true;
     }
 
-    //Second argument is weapon index
+    //Second argument is the shot's energy
     public void KillBirdWithForce(object[] args)
     {
-        int weapon = (int) args[1];
+        int energy = (int) args[1];
         Vector3 position = (Vector3) args[0];
 
-        container.Death(time, weapon);
+        container.Death(time, energy);
         if (((DuckContainer) container).HitPoint > 0) {
             Run();
         }
