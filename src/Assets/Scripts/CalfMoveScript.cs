@@ -180,7 +180,6 @@ public class CalfMoveScript : MonoBehaviour, IAnimalMove {
         Vector3 vectorDirectionToTarget = (target - transform.position).normalized;
         distanceToTarget = Vector3.Distance(transform.position, target);
         #region rotate_fly
-        vectorDirectionToTarget = (target - transform.position).normalized;
         Quaternion finalRotation = Quaternion.identity;
         Quaternion startingRotation = transform.rotation;
         bool flagEnd = false;

@@ -146,7 +146,6 @@ public class BoarMoveScript : MonoBehaviour,IAnimalMove
 
         Vector3 vectorDirectionToTarget = (target - transform.position).normalized;
         distanceToTarget = Vector3.Distance(transform.position, target);
-        vectorDirectionToTarget = (target - transform.position).normalized;
         Quaternion finalRotation = Quaternion.identity;
         Quaternion startingRotation = transform.rotation;
         bool flagEnd = false;
@@ -261,8 +260,6 @@ public class BoarMoveScript : MonoBehaviour,IAnimalMove
 
                 if(isAttackPersonage)
                 {
-                    Vector3 node = player.transform.position - new Vector3(0, 3.5f, 0) - transform.position;
-
 					target = player.transform.position - new Vector3(0,3.5f,0)+(player.transform.position - transform.position).normalized*10;
                     vectorDirectionToTarget = (target - transform.position).normalized;
                     angle = Vector3.Angle(transform.forward, vectorDirectionToTarget) * Mathf.PI / 180;
@@ -463,7 +460,6 @@ public class BoarMoveScript : MonoBehaviour,IAnimalMove
             if (UnityEngine.Random.Range(0, 100) > 30)
             {
                 AbortFlyToTarget();
-                Vector3 node = player.transform.position - new Vector3(0, 3.5f, 0) - transform.position;
 				StartCoroutine("MoveToTarget", player.transform.position - new Vector3(0,3.5f,0)+(player.transform.position - transform.position).normalized*10);
                 isAttackPersonage = true;
             }
@@ -595,9 +591,8 @@ public class BoarMoveScript : MonoBehaviour,IAnimalMove
             anim.SetTrigger(attackTriggerHash);
 
             float rot = transform.rotation.eulerAngles.y - 180;
-            Quaternion newRotation = new Quaternion();
             Vector3 rotationDirection = player.transform.forward;
-            newRotation = Quaternion.Euler(new Vector3(0, rot, 0));
+            Quaternion newRotation = Quaternion.Euler(new Vector3(0, rot, 0));
 
             ((BoarSpawnScript)spawnScript).KillPersonage(newRotation);
             collision.transform.gameObject.GetComponent<CharacterController>().height = 3.5f;
@@ -620,8 +615,7 @@ public class BoarMoveScript : MonoBehaviour,IAnimalMove
         if (collision.transform.gameObject.name == "Capsule" && !dead)
         {
             float rot = transform.rotation.eulerAngles.y - 180;
-            Quaternion newRotation = new Quaternion();
-            newRotation = Quaternion.Euler(new Vector3(0, rot, 0));
+            Quaternion newRotation = Quaternion.Euler(new Vector3(0, rot, 0));
             ((BoarSpawnScript)spawnScript).KillPersonage(newRotation);
         }
     }

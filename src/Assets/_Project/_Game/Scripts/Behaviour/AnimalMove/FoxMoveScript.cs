@@ -118,7 +118,6 @@ public class FoxMoveScript : MonoBehaviour, IAnimalMove
         Vector3 vectorDirectionToTarget = (target - transform.position).normalized;
 
         distanceToTarget = Vector3.Distance(transform.position, target);
-        vectorDirectionToTarget = (target - transform.position).normalized;
         Quaternion finalRotation = Quaternion.identity;
         Quaternion startingRotation = transform.rotation;
         float angle;
@@ -196,7 +195,7 @@ public class FoxMoveScript : MonoBehaviour, IAnimalMove
                     Debug.DrawLine(this.transform.position, target, Color.green);
                     if (flagLeft)
                     {
-                        if (angle > (-1) * 0.02f)
+                        if (angle > -0.02f)
                         {
                             flagEnd = true;
                         }
