@@ -103,13 +103,13 @@ public class MoveController : MonoBehaviour, IDragHandler, IPointerUpHandler, IP
                 position.y -= center.y;
             }
 
-            float count = 5;
+            float scaling = 5;
             if(Mathf.Abs(position.x) < 5 || Mathf.Abs(position.y) < 5){
-                count = 20;
+                scaling = 20;
             }
 
-            float x = position.x/count;
-            float y = position.y/count;
+            float x = position.x/scaling;
+            float y = position.y/scaling;
 
             if(!hasStop){
                 if(!IsDead){
